@@ -49,7 +49,7 @@ public class GameButtonController : MonoBehaviour
 		if(!isActive)
 			instance.DeactivateAll ();
 		// Music follows the same flag: the game track plays in a run and the menu track otherwise.
-		AudioManager.PlayBackroundMusic (isActive ? AudioManager.MUSIC_TYPE.GAME : AudioManager.MUSIC_TYPE.MENU) ;
+		AudioManager.PlayBackroundMusic (isActive ? AudioManager.MUSIC_TYPE.GAME_PLAY : AudioManager.MUSIC_TYPE.INTRO) ;
 	}
 
 	public static void ActivatePauseButton(){

@@ -55,6 +55,7 @@ public class MenuButtonController : MonoBehaviour {
 		if (!canStartGame) return ;
 		deActivateAll ();
 		upgradeCanvas.SetActive (true);
+		DressController._instance.StartProcessing (GameManager.SELECTED_CHARACTER_MODEL);
 		GoogleAnalyticsV3.instance.LogEvent (GoogleAnalyticsV3.EVENT_CATAGORY.MAIN_MENU.ToString (), GoogleAnalyticsV3.EVENT_ACTION.UPGRADES.ToString (), string.Empty, 1L);
 	}
 

@@ -52,6 +52,16 @@ public class MissionManager : MonoBehaviour
 	private void Awake()
 	{
 		instace = this;
+		ArrayList missions = MiniJsonExtensions.hashtableFromJson(mission_data_asset.text)["missions"] as ArrayList;
+		MAX_MISSION = missions.Count;
+		if (PrefHelper.GetMissionNeedToBeLoaded() == 0)
+		{
+			foreach (Hashtable mission in missions)
+			{
+				PrefHelper.SetMissionValue(int.Parse(mission["id"].ToString()), MiniJsonExtensions.toJson(mission));
+			}
+			PrefHelper.SetNeedToBeMissionLoaded(1);
+		}
 		Init();
 		PerseData();
 		CheckForAnyUnFinishedChallange();
