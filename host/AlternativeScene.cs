@@ -1,0 +1,7 @@
+// The challenge scene ("alternative").
+static class AlternativeScene
+{
+	public static void Build()
+	{
+	}
+}
