@@ -25,6 +25,7 @@ public class CrashController : MonoBehaviour
 
     void OnCompleteTween()
     {
+        gameObject.SetActive(false);
         GameButtonController.RemovePowerUpTimers();
         GameManager.GameOver(true);
     }

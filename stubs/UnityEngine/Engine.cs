@@ -71,8 +71,11 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			pendingLevel = null;
 			QuitRequested = false;
+			Time.time = Time.unscaledTime = Time.realtimeSinceStartup = fixedAccumulator = levelLoadTime = 0f;
+			Time.frameCount = 0;
 			Time.timeScale = 1f;
 			Time.fixedDeltaTime = 0.02f;
+			Physics.Reset();
 		}
 
 		public static void Run(float seconds)

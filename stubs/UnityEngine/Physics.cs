@@ -207,6 +207,7 @@ namespace UnityEngine
 
 		static readonly uint[] ignoredLayers = new uint[32];
 		static List<Pair> touching = new List<Pair>();
+		internal static void Reset() { touching.Clear(); }
 
 		/// <summary>Layers whose colliders never touch (the project's layer collision matrix).</summary>
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)

@@ -1,15 +1,28 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>Starts the game as the host does and plays host commands, one a line, returning what they print.</summary>
 static class Play
 {
 	public static string PrefsFile;
+	static Dictionary<FieldInfo, object> firstStatics;
+
+	/// <summary>Each start is a fresh launch: the game's static fields get back the values they had before the first.</summary>
+	static void ResetStatics()
+	{
+		IEnumerable<FieldInfo> fields = typeof(GameManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsLiteral && !f.IsInitOnly);
+		if (firstStatics == null) firstStatics = fields.ToDictionary(f => f, f => f.GetValue(null));
+		else foreach (var f in firstStatics) f.Key.SetValue(null, f.Value);
+	}
 
 	public static void Start(int seed = 1, string prefsFile = null)
 	{
 		Engine.Log = TextWriter.Null;
+		ResetStatics();
 		PrefsFile = prefsFile ?? Path.GetTempFileName();
 		Host.Start(seed, PrefsFile);
 	}

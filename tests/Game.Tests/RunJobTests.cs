@@ -65,4 +65,55 @@ public class RunJobTests
 		string screen = Play.Do(string.Concat(System.Linq.Enumerable.Repeat("swipe down\nwait 0.8\n", 9)) + "show");
 		Assert.True(Number(screen, "coins") >= before + 100);
 	}
+
+	static string Wheelies(int count) { return string.Concat(System.Linq.Enumerable.Repeat("swipe down\nwait 0.8\nshow\n", count)); }
+
+	[Fact]
+	public void J6_CoinsCountTwiceWithTheCoinDoubler()
+	{
+		Play.StartReturning(1);
+		int plain = Number(Play.Do("wait 2\ntap play\nwait 8\nwait 10\nshow"), "coins");
+		Assert.True(plain > 0);
+		Play.StartReturning(1);
+		PrefHelper.setDoubleCoinActive();
+		Play.Start(1, Play.PrefsFile);
+		Assert.Equal(2 * plain, Number(Play.Do("wait 2\ntap play\nwait 8\nwait 10\nshow"), "coins"));
+	}
+
+	[Fact]
+	public void J7_ADiamondAndABoosterAreCollectedAndTheBoosterTimesOut()
+	{
+		Play.StartReturning(6);
+		string screen = Play.Do("wait 2\ntap play\nwait 8\n" + Wheelies(9));
+		Assert.Contains("diamonds: 1", screen);
+		Assert.Contains("booster_time: ", screen);
+		Assert.DoesNotContain("booster_time: ", Play.Do("wait 12\nshow"));
+	}
+
+	[Fact]
+	public void J8_TheRampStuntGivesTwoHundredCoinsOnLanding()
+	{
+		Play.StartReturning(2);
+		string screen = Play.Do("wait 2\ntap play\nwait 8\n" + Wheelies(8));
+		Assert.Contains("stunt: STUNT COMPLETE! +200", screen);
+		Assert.Contains("coins: 305", screen);
+	}
+
+	[Fact]
+	public void J9_ACrashCostsOneDiamondToKeepGoingElseTheRunEnds()
+	{
+		Play.StartReturning();
+		PrefHelper.SetDiamond(1);
+		Play.Start(1, Play.PrefsFile);
+		string crash = Play.Do("wait 2\ntap play\nwait 8");
+		for (int i = 0; i < 30 && !crash.Contains("[keep_going]"); i++) crash = Play.Do("wait 1\nshow");
+		Assert.Contains("[keep_going]", crash);
+		Assert.Equal(1, Number(crash, "keep_going_cost"));
+		string going = Play.Do("tap keep_going\nwait 1\nshow");
+		Assert.Contains("diamonds: 0", going);
+		Assert.DoesNotContain("[keep_going]", going);
+		Assert.True(Number(Play.Do("wait 5\nshow"), "score") > Number(going, "score"));
+		string over = Play.Do("wait 30\nwait 6\nshow");
+		Assert.Contains("[run_again]", over);
+	}
 }
