@@ -200,7 +200,7 @@ static partial class MainScene
 	}
 
 	/// <summary>The object pool's prefabs (road pieces, traffic, pickups, pedestrians) and the parents of what it spawns.</summary>
-	static void BuildPool(ObjectPool pool, int obstacles)
+	internal static void BuildPool(ObjectPool pool, int obstacles)
 	{
 		Transform parent = pool.transform;
 		pool.coinsParent = Obj("coins", parent).transform;
@@ -329,9 +329,9 @@ static partial class MainScene
 		return g;
 	}
 
-	static T Manager<T>(string name) where T : Component { return Obj(name).AddComponent<T>(); }
+	internal static T Manager<T>(string name) where T : Component { return Obj(name).AddComponent<T>(); }
 
-	static Material Mat(string name) { return new Material { name = name }; }
+	internal static Material Mat(string name) { return new Material { name = name }; }
 
 	static Material[] Mats(string name, int count) { return Enumerable.Range(0, count).Select(i => Mat(name + "_" + i)).ToArray(); }
 
