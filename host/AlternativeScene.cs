@@ -106,7 +106,7 @@ static class AlternativeScene
 /// <summary>The host's reading of the rider on screen: names the wheelie the ATV is held in.</summary>
 class RiderPose : MonoBehaviour
 {
-	void Update()
+	void LateUpdate()
 	{
 		Animator animator = GameObject.FindGameObjectWithTag("Player").GetComponentInChildren<Animator>();
 		AnimatorStateInfo state = animator != null ? animator.GetCurrentAnimatorStateInfo(0) : default(AnimatorStateInfo);

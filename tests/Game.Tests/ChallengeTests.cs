@@ -24,18 +24,17 @@ public class ChallengeTests
 	public void ClearingAllFourAddsTheCoinsShownToTheSavedTotal()
 	{
 		Play.StartReturning();
-		Play.StartReturning(int.Parse(Environment.GetEnvironmentVariable("SEED") ?? "1"));
 		int before = PrefHelper.GetCoins();
 		string rider = Play.Do(Open + "\nswipe down 86\nwait 1\ntap play\nshow");
 		Play.Do("wait 1\nswipe " + (rider.Contains("LEFT SIDE WHEELIE") ? "left" : "right") + " 86\nwait 1\ntap play");
 		// Jumps: move to the road block's lane between rows (a bus or truck fills each other lane), jump 5–8 before it.
-		int lane = 0;
+		int lane = 0, steps = 0;
 		for (string shown; !(shown = Play.Do("show")).Contains("level:");)
 		{
-			Assert.DoesNotContain("[retry]", shown);
+			Assert.True(!shown.Contains("[retry]") && ++steps < 3000, shown);
 			var items = Regex.Matches(shown, @"ahead: (\w+) (\w+) (\d+)")
 				.Select(m => (tag: m.Groups[1].Value, lane: Array.IndexOf(Lanes, m.Groups[2].Value) - 1, d: int.Parse(m.Groups[3].Value))).ToList();
-			var row = items.Where(b => b.tag == "road_block" && items.Count(o => (o.tag == "bus" || o.tag == "truck") && Math.Abs(o.d - b.d) <= 1) == 2)
+			var row = items.Where(b => b.tag == "road_block" && items.Count(o => (o.tag == "bus" || o.tag == "truck") && o.lane != b.lane && Math.Abs(o.d - b.d) <= 1) >= 2)
 				.OrderBy(b => b.d).FirstOrDefault();
 			if (row.tag != null && row.lane != lane && row.d >= 10 && row.d <= 24)
 			{
