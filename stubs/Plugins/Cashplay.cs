@@ -7,9 +7,9 @@ using System.Collections.Generic;
 
 namespace Cashplay
 {
-	public enum GameResult { Win, Lose, Draw }
+	public enum GameResult { Win }
 
-	public enum ErrorCode { Unknown }
+	public enum ErrorCode { }
 
 	public class GameInfo
 	{

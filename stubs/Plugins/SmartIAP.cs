@@ -5,7 +5,7 @@
 using System;
 using UnityEngine;
 
-public enum SmartIAPStoreType { Unknown, GooglePlay }
+public enum SmartIAPStoreType { }
 
 public class SmartIAPReceipt
 {

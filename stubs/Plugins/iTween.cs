@@ -102,12 +102,6 @@ public class iTween : MonoBehaviour
 		t.amount = Amount(a, Vector3.zero) * 360f;
 	}
 
-	public static void Stop()
-	{
-		foreach (iTween t in running.ToArray())
-			t.Halt();
-	}
-
 	public static void Stop(GameObject target)
 	{
 		if (target == null)

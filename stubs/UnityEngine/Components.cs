@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the built-in components the game uses besides transforms and physics
 // (Animator, AudioSource, ParticleSystem, Camera, renderers, Projector) and the plain asset types
-// (AudioClip, Material, Texture, Sprite, Mesh, TextAsset). They keep state; nothing is drawn or heard.
+// (AudioClip, Material, Texture, Sprite, TextAsset). They keep state; nothing is drawn or heard.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -35,23 +35,15 @@ namespace UnityEngine
 			bools[name] = value;
 			if (value && !was) FireClipEvent(name);
 		}
-		public int GetInteger(string name) { return ints.TryGetValue(name, out int v) ? v : 0; }
 		public void SetInteger(string name, int value) { ints[name] = value; }
 		public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
-		public void SetFloat(string name, float value) { floats[name] = value; }
 		public void SetTrigger(string name) { triggers[name] = true; FireClipEvent(name); }
-		public void ResetTrigger(string name) { triggers[name] = false; }
-		/// <summary>Host-facing: whether the trigger is set (nothing consumes triggers here).</summary>
-		public bool IsTriggerSet(string name) { return triggers.TryGetValue(name, out bool v) && v; }
 
 		public float GetLayerWeight(int layer) { return layerWeights.TryGetValue(layer, out float w) ? w : (layer == 0 ? 1f : 0f); }
 		public void SetLayerWeight(int layer, float weight) { layerWeights[layer] = weight; }
 
-		public void Play(string stateName) { Play(stateName, -1, 0f); }
-		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
 		public void Play(string stateName, int layer, float normalizedTime) { states[layer < 0 ? 0 : layer] = stateName; }
 		public void CrossFade(string stateName, float transitionDuration) { Play(stateName, -1, 0f); }
-		public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer, 0f); }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
@@ -85,13 +77,11 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1f;
 		bool playing;
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = true; }
 		public void Pause() { playing = false; }
 		public void Stop() { playing = false; }
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
@@ -118,11 +108,9 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		bool isEnabled = true;
 		Material assigned;
 		[NonSerialized] bool ownMaterial;
 
-		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
 		public Material sharedMaterial { get { return assigned; } set { assigned = value; ownMaterial = false; } }
 		/// <summary>As in Unity, the first read gives this renderer its own copy of the shared material.</summary>
 		public Material material
@@ -153,7 +141,6 @@ namespace UnityEngine
 		public Material material;
 	}
 
-	public class Mesh : Object { }
 
 	public class Material : Object
 	{
@@ -180,7 +167,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		string content = "";
-		public TextAsset() { }
 		public TextAsset(string text) { content = text ?? ""; }
 		public string text { get { return content; } }
 		public override string ToString() { return content; }

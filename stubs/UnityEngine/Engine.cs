@@ -435,23 +435,21 @@ namespace UnityEngine
 		public static int frameCount;
 	}
 
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+	public enum RuntimePlatform { IPhonePlayer, Android, LinuxPlayer }
 
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static int targetFrameRate;
-		public static string loadedLevelName { get { return Engine.LoadedScene; } }
 		public static void LoadLevel(string name) { Engine.RequestLevel(name); }
 		public static void Quit() { Debug.Log("Application.Quit"); Engine.QuitRequested = true; }
-		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 	}
 
 	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
 	public static class Screen
 	{
-		public static int width = 720, height = 1280, sleepTimeout = SleepTimeout.SystemSetting;
+		public static int sleepTimeout = SleepTimeout.SystemSetting;
 	}
 
 	public static class SystemInfo
@@ -501,17 +499,14 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
-	public class AsyncOperation : YieldInstruction { public bool isDone { get { return true; } } }
+	public class AsyncOperation : YieldInstruction { }
 
 	public static class Resources
 	{
@@ -534,24 +529,17 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Log.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Engine.Log.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Engine.Log.WriteLine("Error: " + message); }
-		public static void LogException(Exception e) { LogError(e); }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None, Escape, Space, Return }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
+	public enum KeyCode { Escape }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -575,7 +563,6 @@ namespace UnityEngine
 	{
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string name, string value) { fields.Add(new KeyValuePair<string, string>(name, value)); }
-		public void AddField(string name, int value) { AddField(name, value.ToString()); }
 		public byte[] data { get { return new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result; } }
 	}
 
@@ -607,9 +594,7 @@ namespace UnityEngine
 			catch (Exception e) { failure = e.GetBaseException().Message; body = new byte[0]; }
 		}
 
-		public bool isDone { get { return request.IsCompleted; } }
 		public string error { get { WaitUntilDone(); return failure; } }
-		public byte[] bytes { get { WaitUntilDone(); return body; } }
 		public string text { get { WaitUntilDone(); return System.Text.Encoding.UTF8.GetString(body); } }
 		public Texture2D texture { get { WaitUntilDone(); return new Texture2D { name = url }; } }
 		public void Dispose() { }
@@ -626,10 +611,7 @@ namespace UnityEngine
 			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + method) : default(T);
 		}
 		public void Call(string method, params object[] args) { Answer<object>("Call", method, args); }
-		public T Call<T>(string method, params object[] args) { return Answer<T>("Call", method, args); }
-		public void CallStatic(string method, params object[] args) { Answer<object>("CallStatic", method, args); }
 		public T CallStatic<T>(string method, params object[] args) { return Answer<T>("CallStatic", method, args); }
-		public T Get<T>(string field) { return Answer<T>("Get", field, new object[0]); }
 		public T GetStatic<T>(string field) { return Answer<T>("GetStatic", field, new object[0]); }
 		public void Dispose() { }
 	}

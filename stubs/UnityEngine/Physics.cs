@@ -11,16 +11,13 @@ namespace UnityEngine
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0,
 		FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezeRotation = 112
 	}
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 		public float mass = 1f;
 		public bool useGravity = true;
 		public bool isKinematic;
@@ -34,8 +31,6 @@ namespace UnityEngine
 			get { return (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; }
 			set { constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; }
 		}
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
 		/// <summary>Applied in the next physics step: Force and Impulse divide by mass; Force and Acceleration act over the step.</summary>
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
@@ -49,7 +44,6 @@ namespace UnityEngine
 				default: pendingVelocityChange += force; break;
 			}
 		}
-		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
 
 		/// <summary>Moves the body to position in the next physics step (kinematic or not).</summary>
 		public void MovePosition(Vector3 target) { moveTarget = target; hasMoveTarget = true; }
@@ -155,17 +149,10 @@ namespace UnityEngine
 		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
 		public float distance { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public struct LayerMask
 	{
-		int mask;
-		public int value { get { return mask; } set { mask = value; } }
-		public static implicit operator int(LayerMask m) { return m.mask; }
-		public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
-
 		// Unity's built-in layers, then the game's own; other names get the next free number and keep it.
 		static readonly Dictionary<string, int> layers = new Dictionary<string, int>
 		{
@@ -182,17 +169,6 @@ namespace UnityEngine
 			layers[layerName] = nextFree;
 			return nextFree++;
 		}
-		public static string LayerToName(int layer)
-		{
-			foreach (KeyValuePair<string, int> p in layers) if (p.Value == layer) return p.Key;
-			return "";
-		}
-		public static int GetMask(params string[] layerNames)
-		{
-			int m = 0;
-			foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-			return m;
-		}
 	}
 
 	public static class Physics
@@ -200,7 +176,6 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = -1;
 
 		// Colliders within this gap still touch, so a body resting on the ground keeps one contact.
 		const float ContactSkin = 0.01f;

@@ -40,8 +40,6 @@ namespace UnityEngine.Events
 		List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(Object target, string method, object argument = null) { persistentCalls.Add(new PersistentCall { target = target, method = method, argument = argument }); }
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke()
 		{
 			foreach (PersistentCall c in persistentCalls.ToArray()) if (c.target) Engine.Call(c.target, c.method, c.argument);
@@ -69,10 +67,7 @@ namespace UnityEngine.UI
 		public Sprite sprite;
 	}
 
-	public class Selectable : Behaviour
-	{
-		public bool interactable = true;
-	}
+	public class Selectable : Behaviour { }
 
 	public class Button : Selectable
 	{
@@ -80,13 +75,12 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
 	}
 
-	/// <summary>value is kept between minValue and maxValue.</summary>
+	/// <summary>value is kept between 0 and maxValue.</summary>
 	public class Slider : Selectable
 	{
-		float min, max = 1f, current;
-		public float minValue { get { return min; } set { min = value; this.value = current; } }
+		float max = 1f, current;
 		public float maxValue { get { return max; } set { max = value; this.value = current; } }
-		public float value { get { return current; } set { current = Mathf.Clamp(value, min, max); } }
+		public float value { get { return current; } set { current = Mathf.Clamp(value, 0f, max); } }
 	}
 
 	public class InputField : Selectable
