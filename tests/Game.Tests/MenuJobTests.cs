@@ -56,6 +56,10 @@ public class MenuJobTests
 	{
 		Play.Start(1);
 		Assert.Contains("tutorial_hint: SWIPE AS THE THUMB SHOWS", Play.Do("wait 2\ntap play\nwait 8\nshow"));
+		// Without a swipe the rider runs into the tutorial's cars and is put back before them.
+		int[] carAhead = Enumerable.Range(0, 8).Select(i => Regex.Match(Play.Do("wait 1\nshow"), "red_car left (\\d+)"))
+			.Where(m => m.Success).Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+		Assert.Contains(Enumerable.Range(1, carAhead.Length - 1), i => carAhead[i] > carAhead[i - 1] + 20);
 		Play.StartReturning();
 		Assert.Contains("tutorial: OFF", Play.Do("wait 2\ntap settings\nshow"));
 		Assert.Contains("tutorial: ON", Play.Do("tap tutorial\nshow"));
