@@ -196,18 +196,10 @@ public class MissionController : MonoBehaviour
 			return "Pick up " + target + " power shoes";
 		case "COLLECT_BOOSTERS":
 			return "Pick up " + target + " boosters";
-		case "COLLECT_STASH_BOX":
-			return "Collect " + target + " stash boxes";
 		case "COLLECT_WHEELIE_COIN":
 			return "Earn " + target + " coins with wheelies and stunts";
-		case "COLLECT_COIN_OMELLY":
-			return "Collect " + target + " coins with Omelly";
 		case "DO_WHEELIE":
 			return "Do " + target + " wheelies";
-		case "DO_SIDE_WHEELIE":
-			return "Do " + target + " side wheelies";
-		case "DO_JUMP":
-			return "Jump " + target + " times";
 		case "DO_JUMP_OVER_CAR":
 			return "Jump over " + target + " cars";
 		case "DO_JUMP_OVER_BIG_CAR":
@@ -216,16 +208,12 @@ public class MissionController : MonoBehaviour
 			return "Bump into " + target + " cars";
 		case "DO_SKID":
 			return "Skid on " + target + " oil spills";
-		case "PURCHASE_CHARACTER":
-			return "Own " + target + " characters";
 		case "PURCHASE_OUTFIT":
 			return "Buy " + target + " outfits";
 		case "PURCHASE_OUTFIT_CHINO":
 			return "Buy " + target + " outfits for Chino";
 		case "PURCHASE_CHAIN_CHINO":
 			return "Buy " + target + " chains for Chino";
-		case "PURCHASE_VEHICLE":
-			return "Own " + target + " vehicles";
 		}
 		return type + " " + target;
 	}
