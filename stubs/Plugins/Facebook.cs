@@ -177,37 +177,11 @@ public static class Util
 			return null;
 		try
 		{
-			return Plain(JsonMapper.ToObject(json));
+			return MiniJsonExtensions.FromJsonData(JsonMapper.ToObject(json), () => new Dictionary<string, object>(), () => new List<object>());
 		}
 		catch (System.Exception)
 		{
 			return null;
 		}
-	}
-
-	static object Plain(JsonData data)
-	{
-		if (data == null)
-			return null;
-		if (data.IsObject)
-		{
-			Dictionary<string, object> dict = new Dictionary<string, object>();
-			foreach (string key in data.Keys)
-				dict[key] = Plain(data[key]);
-			return dict;
-		}
-		if (data.IsArray)
-		{
-			List<object> list = new List<object>();
-			for (int i = 0; i < data.Count; i++)
-				list.Add(Plain(data[i]));
-			return list;
-		}
-		if (data.IsString) return (string)data;
-		if (data.IsBoolean) return (bool)data;
-		if (data.IsInt) return (int)data;
-		if (data.IsLong) return (long)data;
-		if (data.IsDouble) return (double)data;
-		return null;
 	}
 }

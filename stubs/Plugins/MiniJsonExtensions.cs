@@ -27,22 +27,24 @@ public static class MiniJsonExtensions
 		return Serialize(table);
 	}
 
-	internal static object FromJsonData(JsonData data)
+	// Objects become the dictionaries newObject makes and arrays the lists newArray makes: Hashtable and
+	// ArrayList here, Dictionary<string, object> and List<object> for the Facebook helper.
+	internal static object FromJsonData(JsonData data, Func<IDictionary> newObject = null, Func<IList> newArray = null)
 	{
 		if (data == null)
 			return null;
 		if (data.IsObject)
 		{
-			Hashtable table = new Hashtable();
+			IDictionary table = newObject != null ? newObject() : new Hashtable();
 			foreach (string key in data.Keys)
-				table[key] = FromJsonData(data[key]);
+				table[key] = FromJsonData(data[key], newObject, newArray);
 			return table;
 		}
 		if (data.IsArray)
 		{
-			ArrayList list = new ArrayList();
+			IList list = newArray != null ? newArray() : new ArrayList();
 			for (int i = 0; i < data.Count; i++)
-				list.Add(FromJsonData(data[i]));
+				list.Add(FromJsonData(data[i], newObject, newArray));
 			return list;
 		}
 		if (data.IsString) return (string)data;
