@@ -87,7 +87,9 @@ public class RunJobTests
 		string screen = Play.Do("wait 2\ntap play\nwait 8\n" + Wheelies(9));
 		Assert.Contains("diamonds: 1", screen);
 		Assert.Contains("booster_time: ", screen);
+		Assert.True(GameManager.gold_atv_active || GameManager.headphone_active || GameManager.shoe_active);
 		Assert.DoesNotContain("booster_time: ", Play.Do("wait 12\nshow"));
+		Assert.False(GameManager.gold_atv_active || GameManager.headphone_active || GameManager.shoe_active);
 	}
 
 	[Fact]
