@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -47,14 +48,17 @@ public class RunJobTests
 	}
 
 	[Fact]
-	public void J4_SwipeUpJumpsAndAgainInTheAirJumpsHigher()
+	public void J4_SwipeUpJumpsAgainInTheAirHigherAndJumpingOverACarCounts()
 	{
 		Play.StartReturning();
-		Play.Do("wait 2\ntap play\nwait 8\nswipe up");
+		Play.Do("wait 2\ntap play\nwait 8\nwait 7.5\nswipe up");
 		float single = Player().y;
 		Assert.True(single > 0.5f);
 		Play.Do("swipe up\nwait 0.2");
 		Assert.True(Player().y > single);
+		Play.Do("wait 3\ntap pause\ntap quit\nwait 5");
+		var targets = (System.Collections.ArrayList)MiniJsonExtensions.hashtableFromJson(PrefHelper.GetMissionValue(1))["targets"];
+		Assert.Contains(targets.Cast<System.Collections.Hashtable>(), t => (string)t["type"] == "DO_JUMP_OVER_CAR" && (int)t["completed"] == 1);
 	}
 
 	[Fact]
