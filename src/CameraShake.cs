@@ -26,21 +26,15 @@ public class CameraShake : MonoBehaviour
 
 	public static void DoShake ()
 	{
-		if (Shaking || Camera.main == null) {
+		if (Shaking || !_instance.gameObject.activeInHierarchy) {
 			return;
 		}
-		// Works without a scene object too: the camera gets the component on first use.
-		if (_instance == null) {
-			_instance = Camera.main.gameObject.AddComponent<CameraShake> ();
-		}
-		if (!_instance.gameObject.activeInHierarchy) {
-			return;
-		}
-		_instance.StartCoroutine (_instance.Shake (Camera.main.transform));
+		_instance.StartCoroutine (_instance.Shake ());
 	}
 
-	IEnumerator Shake (Transform cam)
+	IEnumerator Shake ()
 	{
+		Transform cam = transform;
 		Shaking = true;
 		shakenCamera = cam;
 		restPosition = cam.localPosition;

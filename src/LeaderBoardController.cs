@@ -106,6 +106,7 @@ public class LeaderBoardController : MonoBehaviour
 	{
 		StopCoroutine("FillFacebookList");
 
+		// PrefHelper keeps the high scores highest first.
 		List<int> scores = new List<int>();
 		string[] stored = PrefHelper.getHighScores().Split(',');
 		for (int i = 0; i < stored.Length; i++) {
@@ -114,8 +115,6 @@ public class LeaderBoardController : MonoBehaviour
 				scores.Add(s);
 			}
 		}
-		scores.Sort();
-		scores.Reverse();
 
 		if (scores.Count == 0) {
 			SetTitle("NO SCORES YET");
