@@ -302,6 +302,8 @@ static partial class MainScene
 		animations.animator.SetClipEvent("doWheele", "StartDownWheele");
 		animations.animator.SetClipEvent("leftWheelee", "StartWhelleSound");
 		animations.animator.SetClipEvent("rightWheelee", "StartWhelleSound");
+		animations.animator.SetClipEvent("leftWheelee", "StopWheele", false);
+		animations.animator.SetClipEvent("rightWheelee", "StopWheele", false);
 		bike.carBone = Obj("vehicle_root", g.transform);
 		bike.carMesh = Obj("vehicle_mesh", bike.carBone.transform);
 		bike.carMesh.AddComponent<MeshRenderer>().sharedMaterial = Mat(name);

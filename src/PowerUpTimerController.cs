@@ -52,7 +52,8 @@ public class PowerUpTimerController : MonoBehaviour
 
 	void Update()
 	{
-		if (!isBoosterActive) {
+		// The time stands still while a crash is handled; keep going or game over removes the timer.
+		if (!isBoosterActive || GameManager.isGameOver) {
 			return;
 		}
 

@@ -16,15 +16,15 @@ namespace UnityEngine
 		Dictionary<string, bool> triggers = new Dictionary<string, bool>();
 		Dictionary<int, float> layerWeights = new Dictionary<int, float>();
 		Dictionary<int, string> states = new Dictionary<int, string>();
-		Dictionary<string, string> clipEvents = new Dictionary<string, string>();
+		Dictionary<(string, bool), string> clipEvents = new Dictionary<(string, bool), string>();
 
-		/// <summary>Host-facing: an animation clip event. When the bool <paramref name="parameter"/> turns true or that
-		/// trigger is set, the clip it starts sends <paramref name="message"/> to this object.</summary>
-		public void SetClipEvent(string parameter, string message) { clipEvents[parameter] = message; }
+		/// <summary>Host-facing: an animation clip event. When the bool <paramref name="parameter"/> turns to <paramref name="value"/>
+		/// or that trigger is set, the clip it starts or ends sends <paramref name="message"/> to this object.</summary>
+		public void SetClipEvent(string parameter, string message, bool value = true) { clipEvents[(parameter, value)] = message; }
 
-		void FireClipEvent(string parameter)
+		void FireClipEvent(string parameter, bool value)
 		{
-			if (clipEvents.TryGetValue(parameter, out string message))
+			if (clipEvents.TryGetValue((parameter, value), out string message))
 				gameObject.SendMessage(message, SendMessageOptions.DontRequireReceiver);
 		}
 
@@ -33,11 +33,11 @@ namespace UnityEngine
 		{
 			bool was = GetBool(name);
 			bools[name] = value;
-			if (value && !was) FireClipEvent(name);
+			if (value != was) FireClipEvent(name, value);
 		}
 		public void SetInteger(string name, int value) { ints[name] = value; }
 		public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
-		public void SetTrigger(string name) { triggers[name] = true; FireClipEvent(name); }
+		public void SetTrigger(string name) { triggers[name] = true; FireClipEvent(name, true); }
 
 		public float GetLayerWeight(int layer) { return layerWeights.TryGetValue(layer, out float w) ? w : (layer == 0 ? 1f : 0f); }
 		public void SetLayerWeight(int layer, float weight) { layerWeights[layer] = weight; }

@@ -48,6 +48,16 @@ public class RunJobTests
 	}
 
 	[Fact]
+	public void J3_AnOilSpillSkidsTheRiderAgainOnceASideWheelieHasEnded()
+	{
+		Play.StartReturning(66);
+		Play.Do("wait 2\ntap play\nwait 8\nwait 5.5\nswipe left\nswipe left\nwait 2.5");
+		Assert.False(PlayerAnimations.isSideWheelie);
+		Play.Do("wait 1");
+		Assert.True(Player().x > -2f);
+	}
+
+	[Fact]
 	public void J4_SwipeUpJumpsAgainInTheAirHigherAndJumpingOverACarCounts()
 	{
 		Play.StartReturning();
@@ -94,6 +104,16 @@ public class RunJobTests
 		Assert.True(GameManager.gold_atv_active || GameManager.headphone_active || GameManager.shoe_active);
 		Assert.DoesNotContain("booster_time: ", Play.Do("wait 12\nshow"));
 		Assert.False(GameManager.gold_atv_active || GameManager.headphone_active || GameManager.shoe_active);
+	}
+
+	[Fact]
+	public void J7_ABoosterRunningOutWhileACrashIsHandledStillLeadsToTheCrashScreen()
+	{
+		Play.StartReturning(59);
+		PrefHelper.SetDiamond(1);
+		Play.Start(59, Play.PrefsFile);
+		Play.Do("wait 2\ntap play\nwait 8\nwait 6.5\nswipe left\nwait 9.8\nswipe left");
+		Assert.Contains("[keep_going]", Play.Do("wait 2\nshow"));
 	}
 
 	[Fact]
