@@ -45,7 +45,7 @@ public class ChallengeTests
 		}
 		string end = Play.Do("wait 0.5\ntap play\nwait 1\nswipe up 86\nwait 4\nshow");
 		Assert.Contains("[replay]", end);
-		int won = int.Parse(Regex.Match(end, @"coins_won: (\d+)").Groups[1].Value);
+		int won = Play.Number(end, "coins_won");
 		Assert.InRange(won, 500, 5000);
 		Assert.Equal(before + won, PrefHelper.GetCoins());
 		Assert.Contains("[get_coins]", Play.Do("wait 0.5\ntap home\nwait 1\nshow"));

@@ -11,7 +11,6 @@ using Xunit;
 /// <summary>The menu's and the run's end jobs (J10–J22), played through the host's scene and commands.</summary>
 public class MenuJobTests
 {
-	static int Number(string screen, string name) { return int.Parse(Regex.Match(screen, "(?m)^" + name + ": (-?\\d+)").Groups[1].Value); }
 
 	[Fact]
 	public void J10_PauseResumesAfterACountdownAndTheAppGoingAwaySavesAndPauses()
@@ -26,7 +25,7 @@ public class MenuJobTests
 		Assert.DoesNotContain("countdown", running);
 		string away = Play.Do("app pause\nshow");
 		Assert.Equal(1, PrefHelper.GetDiamond());
-		Assert.Equal(Number(away, "score"), Number(Play.Do("wait 5\nshow"), "score"));
+		Assert.Equal(Play.Number(away, "score"), Play.Number(Play.Do("wait 5\nshow"), "score"));
 		Assert.Contains("countdown: 3", Play.Do("app resume\nshow"));
 		Assert.Contains("[run_again]", Play.Do("wait 3.5\ntap pause\ntap quit\nwait 5\nshow"));
 	}
@@ -36,11 +35,11 @@ public class MenuJobTests
 	{
 		Play.StartReturning();
 		string run = Play.Do("wait 2\ntap play\nwait 8\nwait 5\ntap pause\nshow");
-		int coins = Number(run, "coins"), score = Number(run, "score");
+		int coins = Play.Number(run, "coins"), score = Play.Number(run, "score");
 		Assert.True(coins > 0 && score > 0);
 		string over = Play.Do("tap quit\nwait 5\nshow");
-		Assert.Equal(coins, Number(over, "run_coins"));
-		Assert.Equal(score, Number(over, "run_score"));
+		Assert.Equal(coins, Play.Number(over, "run_coins"));
+		Assert.Equal(score, Play.Number(over, "run_score"));
 		Assert.Contains("rank_1: 1. " + score + "  Chino  <- LAST RUN", over);
 		Assert.Equal(coins, PrefHelper.GetCoins());
 		Assert.Equal(score, PrefHelper.GetScore());
@@ -79,7 +78,7 @@ public class MenuJobTests
 		Assert.Contains("skip_question: Do you want to skip this mission for 500 coins ?", Play.Do("tap skip_1\nshow"));
 		string skipped = Play.Do("tap yes\nshow");
 		Assert.Contains("progress_1: DONE", skipped);
-		Assert.Equal(1000, Number(skipped, "coins"));
+		Assert.Equal(1000, Play.Number(skipped, "coins"));
 		Assert.Contains("mission: MISSION 2", Play.Do("tap skip_2\ntap yes\ntap skip_3\ntap yes\nwait 1\nshow"));
 		Assert.Equal(0, PrefHelper.GetCoins());
 		Assert.Contains("multiplier: 2X", Play.Do("tap close\ntap play\nwait 8\nshow"));
@@ -116,7 +115,7 @@ public class MenuJobTests
 		Assert.Contains("not_enough_coins: NOT ENOUGH COINS", Play.Do("tap buy\nshow"));
 		string shop = Play.Do("tap ok\nwait 1\nshow");
 		Assert.Contains("[coins_10k]", shop);
-		Assert.Equal(1000, Number(shop, "coins"));
+		Assert.Equal(1000, Play.Number(shop, "coins"));
 	}
 
 	[Fact]
@@ -127,10 +126,10 @@ public class MenuJobTests
 		Play.Start(1, Play.PrefsFile);
 		string dialog = Play.Do("wait 2\ntap upgrades\nwait 1\ntap chino_pink\nshow");
 		Assert.Contains("price: 10000", dialog);
-		Assert.Equal(15000, Number(dialog, "coins"));
+		Assert.Equal(15000, Play.Number(dialog, "coins"));
 		string bought = Play.Do("tap confirm\nwait 1\nshow");
 		Assert.Contains("chino_pink: SELECTED", bought);
-		Assert.Equal(5000, Number(bought, "coins"));
+		Assert.Equal(5000, Play.Number(bought, "coins"));
 		Assert.Equal(5000, PrefHelper.GetCoins());
 		Assert.True(PrefHelper.IsDressPurchased("chino_pink"));
 		Assert.Contains("chino_default: SELECTED", Play.Do("tap chino_default\nwait 1\nshow"));
@@ -145,7 +144,7 @@ public class MenuJobTests
 		Play.StartReturning();
 		string failed = Play.Do("wait 2\ntap get_coins\ntap coins_10k\nwait 1\nshow");
 		Assert.Contains("error: Purchase failed", failed);
-		Assert.Equal(0, Number(failed, "coins"));
+		Assert.Equal(0, Play.Number(failed, "coins"));
 		Assert.Contains("error: Purchase failed", Play.Do("tap ok\ntap coin_doubler\nwait 1\nshow"));
 		Assert.False(PrefHelper.isDoubleCoinActive());
 		Assert.Contains("error: Transactions are successfully restored", Play.Do("tap ok\ntap restore\nwait 1\nshow"));
@@ -161,12 +160,12 @@ public class MenuJobTests
 		string connected = Play.Do("wait 2\ntap settings\ntap facebook\nwait 1\nshow");
 		Assert.Contains("facebook_status: FACEBOOK CONNECTED", connected);
 		Assert.Contains("error: You have earend 10000 coins", connected);
-		Assert.Equal(10000, Number(connected, "coins"));
+		Assert.Equal(10000, Play.Number(connected, "coins"));
 		Assert.Equal(10000, PrefHelper.GetCoins());
 		Assert.Contains("facebook_status: FACEBOOK NOT CONNECTED", Play.Do("tap ok\ntap facebook\nwait 1\nshow"));
 		string again = Play.Do("tap facebook\nwait 1\nshow");
 		Assert.Contains("facebook_status: FACEBOOK CONNECTED", again);
-		Assert.Equal(10000, Number(again, "coins"));
+		Assert.Equal(10000, Play.Number(again, "coins"));
 		Assert.Equal(10000, PrefHelper.GetCoins());
 	}
 
@@ -190,7 +189,7 @@ public class MenuJobTests
 		Assert.Contains("error: Invalid promo code !", Play.Do("tap ok\ntype promo_text WRONG\ntap promo_done\nwait 2\nshow"));
 		string valid = Play.Do("tap ok\ntype promo_text BIKE250\ntap promo_done\nwait 2\nshow");
 		Assert.Contains("error: You have got 250000 coins !", valid);
-		Assert.Equal(250000, Number(valid, "coins"));
+		Assert.Equal(250000, Play.Number(valid, "coins"));
 		Assert.Equal(250000, PrefHelper.GetCoins());
 	}
 
@@ -221,7 +220,7 @@ public class MenuJobTests
 		for (int i = 0; i < 60 && !over.Contains("[run_again]"); i++) over = Play.Do("wait 1\nshow");
 		over = Play.Do("wait 5\nshow");
 		Assert.Contains("cashplay: [Cashplay.OnGameResult] Result: Win", over);
-		Assert.InRange(reported, 1, Number(over, "run_score"));
+		Assert.InRange(reported, 1, Play.Number(over, "run_score"));
 	}
 
 	[Fact]

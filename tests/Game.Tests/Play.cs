@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 /// <summary>Starts the game as the host does and plays host commands, one a line, returning what they print.</summary>
@@ -26,6 +27,9 @@ static class Play
 		PrefsFile = prefsFile ?? Path.GetTempFileName();
 		Host.Start(seed, PrefsFile);
 	}
+
+	/// <summary>The number a screen shows after "name: ".</summary>
+	public static int Number(string screen, string name) { return int.Parse(Regex.Match(screen, "(?m)^" + name + ": (-?\\d+)").Groups[1].Value); }
 
 	public static string Do(string commands)
 	{

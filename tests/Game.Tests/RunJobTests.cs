@@ -1,12 +1,10 @@
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The run's jobs (J1–J9), played through the host's scene and commands.</summary>
 public class RunJobTests
 {
-	static int Number(string screen, string name) { return int.Parse(Regex.Match(screen, "(?m)^" + name + ": (-?\\d+)").Groups[1].Value); }
 	static Vector3 Player() { return GameObject.FindGameObjectWithTag("Player").transform.position; }
 
 	[Fact]
@@ -18,9 +16,9 @@ public class RunJobTests
 		PrefHelper.SetScore(777);
 		Play.Start(1, Play.PrefsFile);
 		string menu = Play.Do("wait 2\nshow");
-		Assert.Equal(1500, Number(menu, "coins"));
-		Assert.Equal(2, Number(menu, "diamonds"));
-		Assert.Equal(777, Number(menu, "score"));
+		Assert.Equal(1500, Play.Number(menu, "coins"));
+		Assert.Equal(2, Play.Number(menu, "diamonds"));
+		Assert.Equal(777, Play.Number(menu, "score"));
 		Assert.Contains("[play]", menu);
 		Assert.Equal(2, PrefHelper.GetMissionNeedToBeLoaded() + PrefHelper.GetCurrentMissionCount());
 	}
@@ -32,7 +30,7 @@ public class RunJobTests
 		string first = Play.Do("wait 2\ntap play\nwait 8\nshow");
 		Assert.DoesNotContain("[play]", first);
 		string later = Play.Do("wait 2\nshow");
-		Assert.True(Number(later, "score") > Number(first, "score"));
+		Assert.True(Play.Number(later, "score") > Play.Number(first, "score"));
 		Assert.True(Player().z > -9900f);
 		Assert.Matches("ahead: \\w+", Play.Do("wait 1\nshow") + Play.Do("wait 1\nshow"));
 	}
@@ -75,9 +73,9 @@ public class RunJobTests
 	public void J5_AWheelieKeptUpForSevenSecondsGivesAHundredCoins()
 	{
 		Play.StartReturning(5);
-		int before = Number(Play.Do("wait 2\ntap play\nwait 8\nshow"), "coins");
+		int before = Play.Number(Play.Do("wait 2\ntap play\nwait 8\nshow"), "coins");
 		string screen = Play.Do(string.Concat(System.Linq.Enumerable.Repeat("swipe down\nwait 0.8\n", 9)) + "show");
-		Assert.True(Number(screen, "coins") >= before + 100);
+		Assert.True(Play.Number(screen, "coins") >= before + 100);
 	}
 
 	static string Wheelies(int count) { return string.Concat(System.Linq.Enumerable.Repeat("swipe down\nwait 0.8\nshow\n", count)); }
@@ -86,12 +84,12 @@ public class RunJobTests
 	public void J6_CoinsCountTwiceWithTheCoinDoubler()
 	{
 		Play.StartReturning(1);
-		int plain = Number(Play.Do("wait 2\ntap play\nwait 8\nwait 10\nshow"), "coins");
+		int plain = Play.Number(Play.Do("wait 2\ntap play\nwait 8\nwait 10\nshow"), "coins");
 		Assert.True(plain > 0);
 		Play.StartReturning(1);
 		PrefHelper.setDoubleCoinActive();
 		Play.Start(1, Play.PrefsFile);
-		Assert.Equal(2 * plain, Number(Play.Do("wait 2\ntap play\nwait 8\nwait 10\nshow"), "coins"));
+		Assert.Equal(2 * plain, Play.Number(Play.Do("wait 2\ntap play\nwait 8\nwait 10\nshow"), "coins"));
 	}
 
 	[Fact]
@@ -134,11 +132,11 @@ public class RunJobTests
 		string crash = Play.Do("wait 2\ntap play\nwait 8");
 		for (int i = 0; i < 30 && !crash.Contains("[keep_going]"); i++) crash = Play.Do("wait 1\nshow");
 		Assert.Contains("[keep_going]", crash);
-		Assert.Equal(1, Number(crash, "keep_going_cost"));
+		Assert.Equal(1, Play.Number(crash, "keep_going_cost"));
 		string going = Play.Do("tap keep_going\nwait 1\nshow");
 		Assert.Contains("diamonds: 0", going);
 		Assert.DoesNotContain("[keep_going]", going);
-		Assert.True(Number(Play.Do("wait 5\nshow"), "score") > Number(going, "score"));
+		Assert.True(Play.Number(Play.Do("wait 5\nshow"), "score") > Play.Number(going, "score"));
 		string over = Play.Do("wait 30\nwait 6\nshow");
 		Assert.Contains("[run_again]", over);
 	}
