@@ -11,8 +11,7 @@
 //   flying over it counts the jump (CharacterControls.OnTriggerExit) once; the crash switches it off.
 // - traffic: a body on the "obstracles" layer from 0.1 above the car's origin, and a low bottomCollider that lands it
 //   on the road (VehicleMovementScript then freezes its height and switches that collider off).
-// - ramp: a staircase of 0.2-high steps the wheels climb, and a trigger over its top that starts the stunt (leaving it
-//   counts as a jump, the flight off the ramp); the tunnel's inside trigger is moved off the lanes, so leaving it does not.
+// - ramp: a staircase of 0.2-high steps the wheels climb, and a trigger over its top that starts the stunt.
 // - the golden (ghost) player passes through the obstacle layer.
 using System;
 using System.IO;
@@ -224,8 +223,7 @@ static partial class MainScene
 		pool.roadModulePrefabs = Enumerable.Range(1, 4).Select(i => Prefab(Road("Module" + i, "ground", 85.3f, 42.2f, true))).ToArray();
 		pool.bridgePrefab = Prefab(Road("Bridge", "bridge", 342f, 170f, false));
 		GameObject tunnel = Road("Tunnel", "tunnel", 127f, 63f, false);
-		// The inside trigger sits off the lanes (its box is moved back over them), so leaving it is not a jump over a car.
-		Box(Obj("inside", tunnel.transform, new Vector3(8f, 0f, 0f), "tunnel"), new Vector3(12f, 5f, 127f), true, new Vector3(-8f, 3.5f, 0f));
+		Box(Obj("inside", tunnel.transform, "tunnel"), new Vector3(12f, 5f, 127f), true, new Vector3(0f, 3.5f, 0f));
 		pool.tunnelPrefab = Prefab(tunnel);
 		GameObject crossing = Obj("Crossing", null, "crossing");
 		Box(crossing, new Vector3(20f, 1f, 29f), false, new Vector3(0f, -0.5f, 0f));

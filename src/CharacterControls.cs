@@ -611,7 +611,7 @@ public class CharacterControls : MonoBehaviour
 		if (other.tag == "tunnel") {
 			SmoothFollow.isInsideTunnel = false;
 		}
-		if (other.tag != "oil_spill" && other.tag != "road_block") {
+		if (other.tag != "oil_spill" && other.tag != "road_block" && other.gameObject.layer == LayerMask.NameToLayer ("obstracles")) {
 
 			// Get the potential jump position
 			int x = Mathf.RoundToInt (other.transform.position.x);

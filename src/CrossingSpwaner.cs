@@ -59,6 +59,15 @@ public class CrossingSpwaner : MonoBehaviour {
 			if (!tempGameObject.activeSelf) {
 				tempGameObject.SetActive (true);
 			}
+
+			Rigidbody tempRigidBody = tempGameObject.GetComponent<Rigidbody> ();
+			if (tempRigidBody != null) {
+				Vector3 tempVelocity = tempRigidBody.velocity;
+				tempVelocity.x = 0;
+				tempVelocity.z = 0;
+				tempVelocity.y = 0;
+				tempRigidBody.velocity = tempVelocity;
+			}
 		}
 
 		// Middle lane: z stays 0 from startVector.

@@ -12,7 +12,7 @@ public class DressController : MonoBehaviour
     public CharacterCustomizer characterCustomizer;
 
     public static string[] meek_dress = new string[] { "meek_default", 
-        "meek_pink", "meek_red", "meek_white", "meek_chain_default", "meek_chain_black","chino_chain_white"};
+        "meek_pink", "meek_red", "meek_white", "meek_chain_default", "meek_chain_black","meek_chain_white"};
     private int[] meek_dress_price = new int[] { 0, 10000, 10000, 10000, 0, 25000,25000};
 
 

@@ -251,9 +251,9 @@ public class FacebookHandler : MonoBehaviour
 
 	public void PostScore (int score)
 	{
-		// Posts only when the score beats the stored local best. Once the post responds,
+		// Posts only when the score is at least the stored local best. Once the post responds,
 		// QueryScores runs again to refresh the leaderboard.
-		if (score > PrefHelper.GetScore ()) {
+		if (score >= PrefHelper.GetScore ()) {
 			Debug.Log ("1. posting score " + score);
 			Dictionary<string, string> dict = new Dictionary<string, string> ();
 			dict ["score"] = score.ToString ();

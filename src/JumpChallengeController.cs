@@ -109,6 +109,10 @@ public class JumpChallengeController : MonoBehaviour
                             {
                                 toLane = currentLane - SIDE_LANE;
                             }
+                            else if (xDirection > 0)
+                            {
+                                toLane = currentLane;
+                            }
                             xDirection = -1;
                             laneReached = false;
                             playerAnimations.MoveLeft(true);
@@ -121,6 +125,10 @@ public class JumpChallengeController : MonoBehaviour
                             if (laneReached)
                             {
                                 toLane = currentLane + SIDE_LANE;
+                            }
+                            else if (xDirection < 0)
+                            {
+                                toLane = currentLane;
                             }
                             xDirection = 1;
                             laneReached = false;

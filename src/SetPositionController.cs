@@ -16,11 +16,11 @@ public class SetPositionController : MonoBehaviour {
 
 	void SetPositionAndRotation(){
 		gameObject.transform.localPosition = new Vector3 (x, y, z);
-		Quaternion rotation = transform.rotation;
+		Vector3 rotation = transform.rotation.eulerAngles;
 		rotation.x = roationX;
 		rotation.y = rotationY;
 		rotation.z = rotationZ;
-		transform.rotation = rotation;
+		transform.rotation = Quaternion.Euler (rotation);
 	}
 
 }

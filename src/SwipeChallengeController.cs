@@ -30,6 +30,10 @@ public class SwipeChallengeController : MonoBehaviour
             t--;
             yield return AlternatePlayCharController.TIMER_WAIT;
         }
+        if (challengeFailed)
+        {
+            yield break;
+        }
         timeOut = true;
         animator.Play("idle", 0, 0);
         rigidbody.velocity = Vector3.zero;
@@ -88,6 +92,7 @@ public class SwipeChallengeController : MonoBehaviour
         if (tempValue <= 0.1f)
         {
             Debug.Log("Game Over");
+            challengeFailed = true;
             animator.Play("idle", 0, 0);
             gameObject.SendMessage("ChallengeFailed");
         }
@@ -105,6 +110,7 @@ public class SwipeChallengeController : MonoBehaviour
         {
             yield return new WaitForSeconds(0.1f);
             tempValue += 0.1f;
+            animator.Play("wheelee_challenge", 0, Mathf.Clamp01(tempValue));
         }
         gameObject.SendMessage("ChallengeFailed");
     }

@@ -214,7 +214,7 @@ public class TutorialManager : MonoBehaviour
         else
             cube.transform.localRotation = Quaternion.Euler(0, 270, 0);
         cube.SetActive(true);
-        VehicleMovementScript vecScript = base.gameObject.GetComponent<VehicleMovementScript>();
+        VehicleMovementScript vecScript = cube.GetComponent<VehicleMovementScript>();
         if (vecScript != null)
         {
             Destroy(vecScript);

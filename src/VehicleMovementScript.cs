@@ -82,7 +82,7 @@ public class VehicleMovementScript : MonoBehaviour
             carSpeed = 0;
         }
 
-        if (GameManager.headphone_active)
+        else if (GameManager.headphone_active)
         {
             carSpeed = 0;
         }

@@ -27,6 +27,9 @@ public class ChallengeTests
 		int before = PrefHelper.GetCoins();
 		string rider = Play.Do(Open + "\nswipe down 86\nwait 1\ntap play\nshow");
 		Play.Do("wait 1\nswipe " + (rider.Contains("LEFT SIDE WHEELIE") ? "left" : "right") + " 86\nwait 1\ntap play");
+		// A swipe back while still changing lanes returns to the lane the rider came from.
+		Play.Do("swipe left\nswipe right\nwait 1");
+		Assert.Equal(0f, UnityEngine.GameObject.FindGameObjectWithTag("Player").transform.position.x);
 		// Jumps: move to the road block's lane between rows (a bus or truck fills each other lane), jump 5–8 before it.
 		int lane = 0, steps = 0;
 		for (string shown; !(shown = Play.Do("show")).Contains("level:");)

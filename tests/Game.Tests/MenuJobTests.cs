@@ -136,6 +136,13 @@ public class MenuJobTests
 		string poor = Play.Do("tap chino_red\nshow");
 		Assert.Contains("not_enough_coins: NOT ENOUGH COINS", poor);
 		Assert.DoesNotContain("[confirm]", poor);
+
+		// Meek's last chain is his own.
+		PrefHelper.SetCharacterModel("Meek");
+		PrefHelper.SetCoins(25000);
+		Play.Start(1, Play.PrefsFile);
+		Play.Do("wait 2\ntap upgrades\nwait 1\ntap meek_chain_white\ntap confirm\nwait 1");
+		Assert.Equal("meek_chain_white", PrefHelper.GetCurrentChain("Meek"));
 	}
 
 	[Fact]
@@ -204,6 +211,18 @@ public class MenuJobTests
 		Assert.Contains("leaderboard_title: HIGH SCORES", board);
 		Assert.Matches("(?m)^rank_1: 1\\. 500\\b", board);
 		Assert.Matches("(?m)^rank_2: 2\\. 300\\b", board);
+	}
+
+	[Fact]
+	public void J20_ARunPlayedWhileConnectedReachesAnotherPlayersFacebookList()
+	{
+		const string Connect = "wait 2\ntap settings\ntap facebook\nwait 1\ntap ok\ntap back";
+		Play.StartReturning();
+		int score = Play.Number(Play.Do(Connect + "\ntap play\nwait 8\nwait 5\ntap pause\ntap quit\nwait 5\nshow"), "run_score");
+		Play.StartReturning();   // another device
+		string board = Play.Do(Connect + "\ntap leaderboard\nwait 1\nshow");
+		Assert.Contains("leaderboard_title: FACEBOOK FRIENDS", board);
+		Assert.Matches("(?m)^rank_\\d+: \\d+\\. " + score + "  local player$", board);
 	}
 
 	[Fact]

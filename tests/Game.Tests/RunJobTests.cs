@@ -121,6 +121,8 @@ public class RunJobTests
 		string screen = Play.Do("wait 2\ntap play\nwait 8\n" + Wheelies(8));
 		Assert.Contains("stunt: STUNT COMPLETE! +200", screen);
 		Assert.Contains("coins: 305", screen);
+		Assert.Equal("DO_JUMP_OVER_CAR", MissionManager.instace.GetCurrentMissionType(1));
+		Assert.Equal(0, MissionManager.instace.GetCurrentMissionDone(1));   // flying off the ramp is no jump over a car
 	}
 
 	[Fact]
