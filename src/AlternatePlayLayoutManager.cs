@@ -122,7 +122,7 @@ public class AlternatePlayLayoutManager : MonoBehaviour {
 			lookingForCrossing = layoutChanged > numBeforeCrossing - 1 ? true : false;
 
 			// check if both the  bbridge and tunnle should come at once
-			if (lookingForBridge || lookingForTunnel) {
+			if (lookingForBridge && lookingForTunnel) {
 				lookingForBridge = true;
 				lookingForTunnel = false;
 			}

@@ -279,9 +279,9 @@ public class BoostersUpgradeController : MonoBehaviour
     {
         if (tweening_gameObject != null)
         {
-            Quaternion rot = tweening_gameObject.transform.rotation;
+            Vector3 rot = tweening_gameObject.transform.rotation.eulerAngles;
             rot.y = 180f;
-            tweening_gameObject.transform.rotation = rot;
+            tweening_gameObject.transform.rotation = Quaternion.Euler(rot);
         }        
     }
 

@@ -119,7 +119,7 @@ public class CharacterControls : MonoBehaviour
 
 	IEnumerator StartControls () {
 		if (isStartCalled) {
-			yield return null;
+			yield break;
 		}
 		isStartCalled = true;
 

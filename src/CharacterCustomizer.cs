@@ -198,7 +198,7 @@ public class CharacterCustomizer : MonoBehaviour
 			Debug.Log("--------charName "+charName);
 			if(charName=="CyraLor" || charName=="CyraLor_H")
 			{
-			ChangeDress("CyraLor");
+			ChangeDress("CyraLor", true);
 			}
 		}
 	}
@@ -453,7 +453,7 @@ public class CharacterCustomizer : MonoBehaviour
 					french_montana_material[i].mainTexture = text;
 
 				//Normal
-				if(i > 0)
+				if(i > 0 && french_montana_material[i] != null)
 				{
 					Texture normalMap = (Texture)Resources.Load("dress/"+PrefHelper.GetCurrentDress(charName)+"_NM");
 					french_montana_material[i].SetTexture("_BumpMap",normalMap);

@@ -48,7 +48,7 @@ public class DressInfo : MonoBehaviour
         }
 
         GoogleAnalyticsV3.instance.LogEvent(GoogleAnalyticsV3.EVENT_CATAGORY.Dress.ToString(),
-        GoogleAnalyticsV3.EVENT_ACTION.IAP_BUY.ToString(), DressController.DRESS_NAME, 1);
+        GoogleAnalyticsV3.EVENT_ACTION.IAP_BUY.ToString(), dress_name, 1);
 
 
     }

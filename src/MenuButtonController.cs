@@ -144,7 +144,7 @@ public class MenuButtonController : MonoBehaviour {
 			GoogleAnalyticsV3.instance.LogEvent (GoogleAnalyticsV3.EVENT_CATAGORY.GAME_OVER.ToString (), GoogleAnalyticsV3.EVENT_ACTION.UPGRADES.ToString (), string.Empty, 1L);
 		} else {
 			ClickOnGetCoins();
-			GoogleAnalyticsV3.instance.LogEvent (GoogleAnalyticsV3.EVENT_CATAGORY.MAIN_MENU.ToString (), GoogleAnalyticsV3.EVENT_ACTION.GET_COINS.ToString (), string.Empty, 1L);
+			GoogleAnalyticsV3.instance.LogEvent (GoogleAnalyticsV3.EVENT_CATAGORY.GAME_OVER.ToString (), GoogleAnalyticsV3.EVENT_ACTION.GET_COINS.ToString (), string.Empty, 1L);
 		}
 	}
 

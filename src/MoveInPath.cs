@@ -13,7 +13,7 @@ public class MoveInPath : MonoBehaviour {
 		Debug.Log("transform.position " +  transform.position.z);
 		
 		iTween.MoveTo(gameObject, iTween.Hash("path", path, "orienttopath", true, "lookahead",0.05f,
-                                              "time", timeToComplete, "easetype", "linear", "oncompletetarget", gameObject
+                                              "time", timeToComplete, "easetype", easingFunction, "oncompletetarget", gameObject
                                               , "oncomplete", "DisableGameObject", "oncompleteparams", path[path.Length -1], "ignoretimescale", false));
 		if(audio != null && PrefHelper.GetSound () == "on") {
 			audio.Play();
@@ -31,7 +31,7 @@ public class MoveInPath : MonoBehaviour {
 	}
 
 	public void StopAnim() {
-		iTween.StopByName("DisableGameObject");
+		iTween.Stop(gameObject);
 		gameObject.SetActive(false);
 	}
 }

@@ -33,7 +33,7 @@ public class MoveInPathPlayer : MonoBehaviour
 		playerRigidbody.useGravity = false;
 		DisappearStartText();
 		charControls.enabled = false;
-		charControls.StopCoroutine("Start");
+		charControls.StopCoroutine("StartControls");
 		charControls.StopCoroutine("UpdateScore");
 	}
 

@@ -399,6 +399,7 @@ public class ObjectPool : MonoBehaviour {
 		case 5:
 		case 6:
 		case 7:
+		case 8:
 			if(GameManager.SELECTED_CAR_TEXTURE.Contains("DirtBike"))
 			{
 				tag = "golden_bike"; 

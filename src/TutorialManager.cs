@@ -103,6 +103,7 @@ public class TutorialManager : MonoBehaviour
             {
                 Destroy(cars[i]);
             }
+            cars.Clear();
         }
     }
 
