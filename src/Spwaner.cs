@@ -254,7 +254,7 @@ public class Spwaner : MonoBehaviour
             }
         }
         
-        if (canPlaceCar(xPosition, zPosition))
+        else if (canPlaceCar(xPosition, zPosition))
         {
             carPoints.Add(new CarPoints(xPosition, zPosition,type, true));
             tempCarPoints.Add(new CarPoints(xPosition, zPosition, type, true));
@@ -452,7 +452,7 @@ public class Spwaner : MonoBehaviour
 
         RemoveOverLappingCoinLines();
 
-        int numberToBeDeleted = coinDTS.Count - Mathf.CeilToInt(coinDTS.Count * 70 / 100);
+        int numberToBeDeleted = coinDTS.Count - Mathf.CeilToInt(coinDTS.Count * 70 / 100f);
         int failedCount = 0;
         while(numberToBeDeleted > 0)
         {

@@ -15,7 +15,7 @@ public class MenuJobTests
 	[Fact]
 	public void J10_PauseResumesAfterACountdownAndTheAppGoingAwaySavesAndPauses()
 	{
-		Play.StartReturning(6);
+		Play.StartReturning(15);
 		string paused = Play.Do("wait 2\ntap play\nwait 8\n" + string.Concat(Enumerable.Repeat("swipe down\nwait 0.8\n", 9)) + "tap pause\nshow");
 		Assert.Contains("paused: PAUSED", paused);
 		Assert.Contains("diamonds: 1", paused);

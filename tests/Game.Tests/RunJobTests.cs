@@ -48,8 +48,8 @@ public class RunJobTests
 	[Fact]
 	public void J3_AnOilSpillSkidsTheRiderAgainOnceASideWheelieHasEnded()
 	{
-		Play.StartReturning(66);
-		Play.Do("wait 2\ntap play\nwait 8\nwait 5.5\nswipe left\nswipe left\nwait 2.5");
+		Play.StartReturning(23);
+		Play.Do("wait 2\ntap play\nwait 8\nwait 4.5\nswipe left\nswipe left\nwait 2.5");
 		Assert.False(PlayerAnimations.isSideWheelie);
 		Play.Do("wait 1");
 		Assert.True(Player().x > -2f);
@@ -58,7 +58,7 @@ public class RunJobTests
 	[Fact]
 	public void J4_SwipeUpJumpsAgainInTheAirHigherAndJumpingOverACarCounts()
 	{
-		Play.StartReturning();
+		Play.StartReturning(5);
 		Play.Do("wait 2\ntap play\nwait 8\nwait 7.5\nswipe up");
 		float single = Player().y;
 		Assert.True(single > 0.5f);
@@ -95,9 +95,10 @@ public class RunJobTests
 	[Fact]
 	public void J7_ADiamondAndABoosterAreCollectedAndTheBoosterTimesOut()
 	{
-		Play.StartReturning(6);
+		Play.StartReturning(15);
+		Assert.Contains("diamonds: 1", Play.Do("wait 2\ntap play\nwait 8\n" + Wheelies(9)));
+		Play.StartReturning(7);
 		string screen = Play.Do("wait 2\ntap play\nwait 8\n" + Wheelies(9));
-		Assert.Contains("diamonds: 1", screen);
 		Assert.Contains("booster_time: ", screen);
 		Assert.True(GameManager.gold_atv_active || GameManager.headphone_active || GameManager.shoe_active);
 		Assert.DoesNotContain("booster_time: ", Play.Do("wait 12\nshow"));
@@ -107,10 +108,10 @@ public class RunJobTests
 	[Fact]
 	public void J7_ABoosterRunningOutWhileACrashIsHandledStillLeadsToTheCrashScreen()
 	{
-		Play.StartReturning(59);
+		Play.StartReturning(89);
 		PrefHelper.SetDiamond(1);
-		Play.Start(59, Play.PrefsFile);
-		Play.Do("wait 2\ntap play\nwait 8\nwait 6.5\nswipe left\nwait 9.8\nswipe left");
+		Play.Start(89, Play.PrefsFile);
+		Play.Do("wait 2\ntap play\nwait 8\n" + Wheelies(9) + "wait 8.55\nswipe left");
 		Assert.Contains("[keep_going]", Play.Do("wait 2\nshow"));
 	}
 
@@ -120,7 +121,7 @@ public class RunJobTests
 		Play.StartReturning(2);
 		string screen = Play.Do("wait 2\ntap play\nwait 8\n" + Wheelies(8));
 		Assert.Contains("stunt: STUNT COMPLETE! +200", screen);
-		Assert.Contains("coins: 305", screen);
+		Assert.Contains("coins: 316", screen);
 		Assert.Equal("DO_JUMP_OVER_CAR", MissionManager.instace.GetCurrentMissionType(1));
 		Assert.Equal(0, MissionManager.instace.GetCurrentMissionDone(1));   // flying off the ramp is no jump over a car
 	}
