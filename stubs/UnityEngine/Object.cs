@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: objects, game objects, components, behaviours, the transform hierarchy,
-// messages, coroutines, Invoke and Instantiate, with Unity's lifecycle order (see PLAN §2).
+// messages, coroutines, Invoke and Instantiate, with Unity's lifecycle order.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: plain physics without a solver (Rigidbody, colliders as world-space
-// axis-aligned boxes, collision and trigger messages, ray and sphere casts, layers). See PLAN §2.
+// axis-aligned boxes, collision and trigger messages, ray and sphere casts, layers).
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>J23: the challenge scene, opened from Get Coins → win coins and played with the host's commands.</summary>
+/// <summary>The challenge scene, opened from Get Coins → win coins and played with the host's commands.</summary>
 public class ChallengeTests
 {
 	// Menu → Get Coins → win coins → confirmation Play → level Play (after its half-second delay): the full wheelie runs.

@@ -8,12 +8,12 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The menu's and the run's end jobs (J10–J22), played through the host's scene and commands.</summary>
+/// <summary>The menu's and the run's end jobs, played through the host's scene and commands.</summary>
 public class MenuJobTests
 {
 
 	[Fact]
-	public void J10_PauseResumesAfterACountdownAndTheAppGoingAwaySavesAndPauses()
+	public void PauseResumesAfterACountdownAndTheAppGoingAwaySavesAndPauses()
 	{
 		Play.StartReturning(15);
 		string paused = Play.Do("wait 2\ntap play\nwait 8\n" + string.Concat(Enumerable.Repeat("swipe down\nwait 0.8\n", 9)) + "tap pause\nshow");
@@ -31,7 +31,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void J11_GameOverCountsUpAndSavesTheTotalsThenRunsAgain()
+	public void GameOverCountsUpAndSavesTheTotalsThenRunsAgain()
 	{
 		Play.StartReturning();
 		string run = Play.Do("wait 2\ntap play\nwait 8\nwait 5\ntap pause\nshow");
@@ -51,7 +51,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void J12_TheFirstPlayShowsTheTutorialAndTheSettingsSwitchTurnsItBackOn()
+	public void TheFirstPlayShowsTheTutorialAndTheSettingsSwitchTurnsItBackOn()
 	{
 		Play.Start(1);
 		Assert.Contains("tutorial_hint: SWIPE AS THE THUMB SHOWS", Play.Do("wait 2\ntap play\nwait 8\nshow"));
@@ -67,7 +67,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void J13_MissionsShowProgressAndSkippingForCoinsMovesToTheNextMission()
+	public void MissionsShowProgressAndSkippingForCoinsMovesToTheNextMission()
 	{
 		Play.StartReturning();
 		PrefHelper.SetCoins(1500);
@@ -85,7 +85,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void J14_SettingsSwitchesAreSaved()
+	public void SettingsSwitchesAreSaved()
 	{
 		Play.StartReturning();
 		string settings = Play.Do("wait 2\ntap settings\ntap music\ntap sound\ntap credits\nshow");
@@ -102,7 +102,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void J15_ABoosterUpgradeIsBoughtWithCoinsElseNotEnoughCoinsLeadsToGetCoins()
+	public void ABoosterUpgradeIsBoughtWithCoinsElseNotEnoughCoinsLeadsToGetCoins()
 	{
 		Play.StartReturning();
 		PrefHelper.SetCoins(3000);
@@ -119,7 +119,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void J16_AnOutfitIsBoughtAfterConfirmingElseNotEnoughCoins()
+	public void AnOutfitIsBoughtAfterConfirmingElseNotEnoughCoins()
 	{
 		Play.StartReturning();
 		PrefHelper.SetCoins(15000);
@@ -146,7 +146,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void J17_StorePurchasesFailUnpaidRestoreAnswersAndNoVideoIsAvailable()
+	public void StorePurchasesFailUnpaidRestoreAnswersAndNoVideoIsAvailable()
 	{
 		Play.StartReturning();
 		string failed = Play.Do("wait 2\ntap get_coins\ntap coins_10k\nwait 1\nshow");
@@ -161,7 +161,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void J18_TheFirstFacebookConnectionGivesTenThousandCoinsOnce()
+	public void TheFirstFacebookConnectionGivesTenThousandCoinsOnce()
 	{
 		Play.StartReturning();
 		string connected = Play.Do("wait 2\ntap settings\ntap facebook\nwait 1\nshow");
@@ -177,7 +177,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void J19_APromoCodeIsCheckedByThePromoService()
+	public void APromoCodeIsCheckedByThePromoService()
 	{
 		var proxy = new WebProxy("http://127.0.0.1:9");
 		System.Net.Http.HttpClient.DefaultProxy = proxy;
@@ -201,7 +201,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void J20_TheLeaderboardShowsTheStoredHighScores()
+	public void TheLeaderboardShowsTheStoredHighScores()
 	{
 		Play.StartReturning();
 		PrefHelper.SetScore(300);
@@ -214,7 +214,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void J20_ARunPlayedWhileConnectedReachesAnotherPlayersFacebookList()
+	public void ARunPlayedWhileConnectedReachesAnotherPlayersFacebookList()
 	{
 		const string Connect = "wait 2\ntap settings\ntap facebook\nwait 1\ntap ok\ntap back";
 		Play.StartReturning();
@@ -226,7 +226,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void J21_ACashplayMatchStartsARunAndTheCrashReportsTheScore()
+	public void ACashplayMatchStartsARunAndTheCrashReportsTheScore()
 	{
 		Play.StartReturning();
 		long reported = -1;
@@ -243,7 +243,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void J22_EscapeOnTheMenuSavesAndQuits()
+	public void EscapeOnTheMenuSavesAndQuits()
 	{
 		Play.StartReturning();
 		PrefHelper.SetCoins(1500);

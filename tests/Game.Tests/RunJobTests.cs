@@ -2,13 +2,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The run's jobs (J1–J9), played through the host's scene and commands.</summary>
+/// <summary>The run's jobs, played through the host's scene and commands.</summary>
 public class RunJobTests
 {
 	static Vector3 Player() { return GameObject.FindGameObjectWithTag("Player").transform.position; }
 
 	[Fact]
-	public void J1_LaunchShowsTheSavedTotalsOnTheMenu()
+	public void LaunchShowsTheSavedTotalsOnTheMenu()
 	{
 		Play.StartReturning();
 		PrefHelper.SetCoins(1500);
@@ -24,7 +24,7 @@ public class RunJobTests
 	}
 
 	[Fact]
-	public void J2_ARunStartsAfterTheIntroAndItsScoreAndRoadKeepComing()
+	public void ARunStartsAfterTheIntroAndItsScoreAndRoadKeepComing()
 	{
 		Play.StartReturning();
 		string first = Play.Do("wait 2\ntap play\nwait 8\nshow");
@@ -36,7 +36,7 @@ public class RunJobTests
 	}
 
 	[Fact]
-	public void J3_SwipesChangeLanes()
+	public void SwipesChangeLanes()
 	{
 		Play.StartReturning();
 		Play.Do("wait 2\ntap play\nwait 8\nswipe left\nwait 1");
@@ -46,7 +46,7 @@ public class RunJobTests
 	}
 
 	[Fact]
-	public void J3_AnOilSpillSkidsTheRiderAgainOnceASideWheelieHasEnded()
+	public void AnOilSpillSkidsTheRiderAgainOnceASideWheelieHasEnded()
 	{
 		Play.StartReturning(23);
 		Play.Do("wait 2\ntap play\nwait 8\nwait 4.5\nswipe left\nswipe left\nwait 2.5");
@@ -56,7 +56,7 @@ public class RunJobTests
 	}
 
 	[Fact]
-	public void J4_SwipeUpJumpsAgainInTheAirHigherAndJumpingOverACarCounts()
+	public void SwipeUpJumpsAgainInTheAirHigherAndJumpingOverACarCounts()
 	{
 		Play.StartReturning(5);
 		Play.Do("wait 2\ntap play\nwait 8\nwait 7.5\nswipe up");
@@ -70,7 +70,7 @@ public class RunJobTests
 	}
 
 	[Fact]
-	public void J5_AWheelieKeptUpForSevenSecondsGivesAHundredCoins()
+	public void AWheelieKeptUpForSevenSecondsGivesAHundredCoins()
 	{
 		Play.StartReturning(5);
 		int before = Play.Number(Play.Do("wait 2\ntap play\nwait 8\nshow"), "coins");
@@ -81,7 +81,7 @@ public class RunJobTests
 	static string Wheelies(int count) { return string.Concat(System.Linq.Enumerable.Repeat("swipe down\nwait 0.8\nshow\n", count)); }
 
 	[Fact]
-	public void J6_CoinsCountTwiceWithTheCoinDoubler()
+	public void CoinsCountTwiceWithTheCoinDoubler()
 	{
 		Play.StartReturning(1);
 		int plain = Play.Number(Play.Do("wait 2\ntap play\nwait 8\nwait 10\nshow"), "coins");
@@ -93,7 +93,7 @@ public class RunJobTests
 	}
 
 	[Fact]
-	public void J7_ADiamondAndABoosterAreCollectedAndTheBoosterTimesOut()
+	public void ADiamondAndABoosterAreCollectedAndTheBoosterTimesOut()
 	{
 		Play.StartReturning(15);
 		Assert.Contains("diamonds: 1", Play.Do("wait 2\ntap play\nwait 8\n" + Wheelies(9)));
@@ -106,7 +106,7 @@ public class RunJobTests
 	}
 
 	[Fact]
-	public void J7_ABoosterRunningOutWhileACrashIsHandledStillLeadsToTheCrashScreen()
+	public void ABoosterRunningOutWhileACrashIsHandledStillLeadsToTheCrashScreen()
 	{
 		Play.StartReturning(89);
 		PrefHelper.SetDiamond(1);
@@ -116,7 +116,7 @@ public class RunJobTests
 	}
 
 	[Fact]
-	public void J8_TheRampStuntGivesTwoHundredCoinsOnLanding()
+	public void TheRampStuntGivesTwoHundredCoinsOnLanding()
 	{
 		Play.StartReturning(2);
 		string screen = Play.Do("wait 2\ntap play\nwait 8\n" + Wheelies(8));
@@ -127,7 +127,7 @@ public class RunJobTests
 	}
 
 	[Fact]
-	public void J9_ACrashCostsOneDiamondToKeepGoingElseTheRunEnds()
+	public void ACrashCostsOneDiamondToKeepGoingElseTheRunEnds()
 	{
 		Play.StartReturning();
 		PrefHelper.SetDiamond(1);
