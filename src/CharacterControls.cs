@@ -338,7 +338,7 @@ public class CharacterControls : MonoBehaviour
 		}
 
 		Vector3 localTargetVelocity = new Vector3 (0, 0, 0.8f);
-		Vector3 localTargetVelocity2 = new Vector3 ((float)xDirection, 0, 0);
+		Vector3 localTargetVelocity2 = new Vector3 (xDirection, 0, 0);
 		localTargetVelocity *= speed;
 		localTargetVelocity2 *= speed * Random.Range (0.125f, 0.25f);
 		
@@ -355,7 +355,7 @@ public class CharacterControls : MonoBehaviour
 	
 	void ControlMovement () {
 		Vector3 localTargetVelocity = new Vector3 (0, 0, 1);
-		Vector3 localTargetVelocity2 = new Vector3 ((float)xDirection, 0, 0);
+		Vector3 localTargetVelocity2 = new Vector3 (xDirection, 0, 0);
 		localTargetVelocity *= speed;
 		localTargetVelocity2 *= 11;
 		
@@ -744,29 +744,29 @@ public class CharacterControls : MonoBehaviour
 	}
 
 	//To Set The Player As Ghost
-	public void SetPlayerAsGhost(bool flag) {
-		Texture goldTexture = null;
+	public void SetPlayerAsGhost(bool isGhost) {
+		Texture vehicleTexture = null;
 
-		if (flag) {
+		if (isGhost) {
 			gameObject.layer = LayerMask.NameToLayer("ghost");
 			
 			if (GameManager.SELECTED_CAR_TEXTURE.Contains ("DirtBike")) {
-				goldTexture = Resources.Load ("DirtBike_Texture_Gold_01") as Texture;
-				bike_material.mainTexture = goldTexture;
+				vehicleTexture = Resources.Load ("DirtBike_Texture_Gold_01") as Texture;
+				bike_material.mainTexture = vehicleTexture;
 			} else if (GameManager.SELECTED_CAR_TEXTURE.Contains ("Canam")) {
-				goldTexture = Resources.Load ("canam_Golden") as Texture;
-				canam_material.mainTexture = goldTexture;
+				vehicleTexture = Resources.Load ("canam_Golden") as Texture;
+				canam_material.mainTexture = vehicleTexture;
 			} else if (GameManager.SELECTED_CAR_TEXTURE.Contains ("Ducati")) {
-				goldTexture = Resources.Load ("Ducati_GOLDEN") as Texture;
-				Ducati_material.mainTexture = goldTexture;
+				vehicleTexture = Resources.Load ("Ducati_GOLDEN") as Texture;
+				Ducati_material.mainTexture = vehicleTexture;
 			} else if (GameManager.SELECTED_CAR_TEXTURE.Contains ("Phunkee")) {
-				goldTexture = Resources.Load ("Phunkee_Golden") as Texture;
-				Phunkee_material.mainTexture = goldTexture;
+				vehicleTexture = Resources.Load ("Phunkee_Golden") as Texture;
+				Phunkee_material.mainTexture = vehicleTexture;
 			}
 			else {
-				goldTexture = Resources.Load ("ATV BikeTM_Gold") as Texture;
-				vehicleDiffuse.mainTexture = goldTexture;
-				vehicleReflective.mainTexture = goldTexture;
+				vehicleTexture = Resources.Load ("ATV BikeTM_Gold") as Texture;
+				vehicleDiffuse.mainTexture = vehicleTexture;
+				vehicleReflective.mainTexture = vehicleTexture;
 			}
 			
 			Color color_Ghost = Color.white;
@@ -780,22 +780,22 @@ public class CharacterControls : MonoBehaviour
 			gameObject.layer = LayerMask.NameToLayer("player");
 			
 			if (GameManager.SELECTED_CAR_TEXTURE.Contains ("DirtBike")) {
-				goldTexture = Resources.Load (GameManager.SELECTED_CAR_TEXTURE) as Texture;
-				bike_material.mainTexture = goldTexture;
+				vehicleTexture = Resources.Load (GameManager.SELECTED_CAR_TEXTURE) as Texture;
+				bike_material.mainTexture = vehicleTexture;
 			} else if (GameManager.SELECTED_CAR_TEXTURE.Contains ("Canam")) {
-				goldTexture = Resources.Load (GameManager.SELECTED_CAR_TEXTURE) as Texture;
-				canam_material.mainTexture = goldTexture;
+				vehicleTexture = Resources.Load (GameManager.SELECTED_CAR_TEXTURE) as Texture;
+				canam_material.mainTexture = vehicleTexture;
 			} else if (GameManager.SELECTED_CAR_TEXTURE.Contains ("Ducati")) {
-				goldTexture = Resources.Load (GameManager.SELECTED_CAR_TEXTURE) as Texture;
-				Ducati_material.mainTexture = goldTexture;
+				vehicleTexture = Resources.Load (GameManager.SELECTED_CAR_TEXTURE) as Texture;
+				Ducati_material.mainTexture = vehicleTexture;
 			} else if (GameManager.SELECTED_CAR_TEXTURE.Contains ("Phunkee")) {
-				goldTexture = Resources.Load (GameManager.SELECTED_CAR_TEXTURE) as Texture;
-				Phunkee_material.mainTexture = goldTexture;
+				vehicleTexture = Resources.Load (GameManager.SELECTED_CAR_TEXTURE) as Texture;
+				Phunkee_material.mainTexture = vehicleTexture;
 			}
 			else {
-				goldTexture = Resources.Load (GameManager.SELECTED_CAR_TEXTURE) as Texture;
-				vehicleDiffuse.mainTexture = goldTexture;
-				vehicleReflective.mainTexture = goldTexture;
+				vehicleTexture = Resources.Load (GameManager.SELECTED_CAR_TEXTURE) as Texture;
+				vehicleDiffuse.mainTexture = vehicleTexture;
+				vehicleReflective.mainTexture = vehicleTexture;
 			}
 			
 			Color color_Normal = Color.white;

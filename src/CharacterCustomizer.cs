@@ -54,51 +54,51 @@ public class CharacterCustomizer : MonoBehaviour
 			case "DirtBike":
 				if(GameManager._instance.isFemale())
 				{
-					car = (GameObject)Resources.Load<GameObject>("F_DirtBike");
+					car = Resources.Load<GameObject>("F_DirtBike");
 				}
 				else
 				{
-					car = (GameObject)Resources.Load<GameObject>("DirtBike");
+					car = Resources.Load<GameObject>("DirtBike");
 				}
 				break;
 			case "CanamBike":
 				if(GameManager._instance.isFemale())
 				{
-					car = (GameObject)Resources.Load<GameObject>("F_CanamBike");
+					car = Resources.Load<GameObject>("F_CanamBike");
 				}
 				else
 				{
-					car = (GameObject)Resources.Load<GameObject>("CanamBike");
+					car = Resources.Load<GameObject>("CanamBike");
 				}
 				break;
 			case "Ducati":
 				if(GameManager._instance.isFemale())
 				{
-					car = (GameObject)Resources.Load<GameObject>("F_Ducati");
+					car = Resources.Load<GameObject>("F_Ducati");
 				}
 				else
 				{
-					car = (GameObject)Resources.Load<GameObject>("Ducati");
+					car = Resources.Load<GameObject>("Ducati");
 				}
 				break;
 			case "Phunkee":
 				if(GameManager._instance.isFemale())
 				{
-					car = (GameObject)Resources.Load<GameObject>("F_Phunkee");
+					car = Resources.Load<GameObject>("F_Phunkee");
 				}
 				else
 				{
-					car = (GameObject)Resources.Load<GameObject>("Phunkee");
+					car = Resources.Load<GameObject>("Phunkee");
 				}
 				break;				
 			case "ATV":
 				if(GameManager._instance.isFemale())
 				{
-					car = (GameObject)Resources.Load<GameObject>("Nicki_ATV");
+					car = Resources.Load<GameObject>("Nicki_ATV");
 				}
 				else
 				{
-					car = (GameObject)Resources.Load<GameObject>("ATV");
+					car = Resources.Load<GameObject>("ATV");
 				}				
 				break;													
 		}
@@ -141,46 +141,46 @@ public class CharacterCustomizer : MonoBehaviour
 		{
 			case "Meek":
 			case "Meek_H":
-				character = (GameObject)Resources.Load<GameObject>("Meek_H");
+				character = Resources.Load<GameObject>("Meek_H");
 				break;
 			case "Nicki":
 			case "Nicki_H":
-				character = (GameObject)Resources.Load<GameObject>("Nicki_H");
+				character = Resources.Load<GameObject>("Nicki_H");
 				break;
 			case "CyraLor":
 			case "CyraLor_H":
-				character = (GameObject)Resources.Load<GameObject>("CyraLor");
+				character = Resources.Load<GameObject>("CyraLor");
 				break;
 			case "Rickross":
 			case "Rickross_H":
-				character = (GameObject)Resources.Load<GameObject>("Rickross_H");
+				character = Resources.Load<GameObject>("Rickross_H");
 				break;	
 			case "Meek_B":
 			case "Meek_B_H":
-				character = (GameObject)Resources.Load<GameObject>("Meek_B");
+				character = Resources.Load<GameObject>("Meek_B");
 				break;
 			case "Omelly":
 			case "Omelly_H":
-				character = (GameObject)Resources.Load<GameObject>("Omelly");
+				character = Resources.Load<GameObject>("Omelly");
 				break;
 			case "DirtBikeRell":
 			case "DirtBikeRell_H":
-				character = (GameObject)Resources.Load<GameObject>("DirtBikeRell");
+				character = Resources.Load<GameObject>("DirtBikeRell");
 				break;
 			case "Akon":
 			case "Akon_H":
-				character = (GameObject)Resources.Load<GameObject>("Akon");
+				character = Resources.Load<GameObject>("Akon");
 				break;
 			case "DJKhaled":
 			case "DJKhaled_H":
-				character = (GameObject)Resources.Load<GameObject>("DJKhaled");	
+				character = Resources.Load<GameObject>("DJKhaled");	
 				break;
 			case "FrenchMontana":
 			case "FrenchMontana_H":
-				character = (GameObject)Resources.Load<GameObject>("FrenchMontana");	
+				character = Resources.Load<GameObject>("FrenchMontana");	
 				break;					
 			default:
-				character = (GameObject)Resources.Load<GameObject>("Chino_H");
+				character = Resources.Load<GameObject>("Chino_H");
 				break;													
 		}//switch
 				

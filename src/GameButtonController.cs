@@ -74,34 +74,34 @@ public class GameButtonController : MonoBehaviour
 		this.score.text = score.ToString ();
 		// The multiplier label is MissionManager.current_mission plus bonuses read from the
 		// current bike texture, character model, dress and chain.
-		int currentmission = 0 ;
+		int bonus = 0 ;
 		// Only one bike bonus applies, 2, 5 or 3, checked in this order.
 		if (GameManager.SELECTED_CAR_TEXTURE == "ATV BikeTM_red"){
-			currentmission = 2;
+			bonus = 2;
 		}else if (GameManager.SELECTED_CAR_TEXTURE == "ATV BikeTM_green_monstar"){
-			currentmission = 5;
+			bonus = 5;
 		}else if (GameManager.SELECTED_CAR_TEXTURE.Contains("Ducati"))
-			currentmission = 3;
+			bonus = 3;
 
 		if (GameManager.SELECTED_CHARACTER_MODEL == "Meek_B")
-			currentmission += 5 ;
+			bonus += 5 ;
 		
 		// Example: texture ATV BikeTM_red gives 2, model Meek_B adds 5, a dress containing pink
 		// adds 1, and a chain with no match adds nothing, for 8. With current_mission 3 the label
 		// reads 11X.
 		string currentdress = PrefHelper.GetCurrentDress(GameManager.SELECTED_CHARACTER_MODEL);
 		if(currentdress.Contains("red") || currentdress.Contains("pink") || currentdress.Contains("white")){
-			currentmission += 1;
+			bonus += 1;
 		}
 
 		string currentchain = PrefHelper.GetCurrentChain(GameManager.SELECTED_CHARACTER_MODEL);
 		// A dress or chain name that matches more than one colour still adds its bonus once, since
 		// each test is a single OR.
 		if(currentchain.Contains("black") || currentchain.Contains("white")){
-			currentmission += 2;
+			bonus += 2;
 		}
 		
-		multiplier.text = (MissionManager.current_mission + currentmission).ToString() +"X" ;
+		multiplier.text = (MissionManager.current_mission + bonus).ToString() +"X" ;
 	}
 
 	//updating coin score

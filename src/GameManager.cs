@@ -311,14 +311,14 @@ public class GameManager : MonoBehaviour
 		if(isGameOver) return;
 		int freeSlotIndex = 0;
 			
-			if ((gold_atv_active && (int)type != 0) || (shoe_active && type != PowerUpTimerController.BOOSTER_TYPE.SHOE) || (headphone_active && type != PowerUpTimerController.BOOSTER_TYPE.HEADPHONE)) {
+			if ((gold_atv_active && type != PowerUpTimerController.BOOSTER_TYPE.GOLDEN_ATV) || (shoe_active && type != PowerUpTimerController.BOOSTER_TYPE.SHOE) || (headphone_active && type != PowerUpTimerController.BOOSTER_TYPE.HEADPHONE)) {
 				return;
 			}
 
 		_instance.powerSlider[freeSlotIndex].SetActive(true);
 		PowerUpTimerController tempSlider = _instance.powerSlider [freeSlotIndex].GetComponent <PowerUpTimerController>();
 		if (tempSlider != null) {
-			if((int)type == 0) {
+			if(type == PowerUpTimerController.BOOSTER_TYPE.GOLDEN_ATV) {
 				tempSlider.StartTimer (GOLDEN_ATV_TIME, type);
 			} else if(type == PowerUpTimerController.BOOSTER_TYPE.HEADPHONE) {
 				tempSlider.StartTimer (HEADPHONE_TIME, type);

@@ -36,13 +36,13 @@ public class GameOverScoreController : MonoBehaviour
 		// The new total is taken before UpdateTotalCoinScore adds this run's coins, so the tween
 		// and the saved coin count use the same value. Example: a total of 1000 with 250 this run
 		// animates from 1000 to 1250 and saves 1250.
-		int i = GameManager.COIN_CURRENT_SCORE + GameManager.COIN_TOTAL_SCORE ;
+		int newTotal = GameManager.COIN_CURRENT_SCORE + GameManager.COIN_TOTAL_SCORE ;
 		iTween.Init (coin_score.gameObject);
 		iTween.ValueTo (coin_score.gameObject,
 			iTween.Hash (
 				"name", "coinUpdateTween",
 				"from",GameManager.COIN_TOTAL_SCORE,
-				"to", i,
+				"to", newTotal,
 				"onupdatetarget" , this.gameObject ,
 				"onupdate", "OnCoinUpdate",
 				"time",1.5f ,
@@ -51,7 +51,7 @@ public class GameOverScoreController : MonoBehaviour
 				"oncompletetarget", this.gameObject));
 		GameManager.UpdateTotalCoinScore (GameManager.COIN_CURRENT_SCORE);
 		PrefHelper.SetScore (GameManager.SCORE);
-		PrefHelper.SetCoins (i);
+		PrefHelper.SetCoins (newTotal);
 		PrefHelper.SetDiamond (GameManager.DIAMOND_SCORE);
 	}
 

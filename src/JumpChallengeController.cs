@@ -48,10 +48,10 @@ public class JumpChallengeController : MonoBehaviour
         GameObject go = null;
         for (int j = 0; j < 20; j++)
         {
-            int v = UnityEngine.Random.Range(-1,2)*3;
+            int blockLane = UnityEngine.Random.Range(-1,2)*SIDE_LANE;
             for (int i = -SIDE_LANE; i <= SIDE_LANE; i+=SIDE_LANE)
             {
-                if (i == v)
+                if (i == blockLane)
                 {
                     go = objectPool.GetCarsFromPool(5);
                     go.transform.rotation = Quaternion.Euler(0f, 270f, 0f);

@@ -128,9 +128,9 @@ public class MissionManager : MonoBehaviour
 			ArrayList arrayList = current_mission_data_in_json["targets"] as ArrayList;
 			for (int i = 0; i < arrayList.Count; i++)
 			{
-				bool flag = (bool)(arrayList[i] as Hashtable)["status"];
-				bool flag2 = (bool)(arrayList[i] as Hashtable)["inOneRun"];
-				if (flag2 && !flag)
+				bool isCompleted = (bool)(arrayList[i] as Hashtable)["status"];
+				bool isInOneRun = (bool)(arrayList[i] as Hashtable)["inOneRun"];
+				if (isInOneRun && !isCompleted)
 				{
 					((Hashtable)((ArrayList)current_mission_data_in_json["targets"])[i])["completed"] = 0;
 				}
@@ -187,25 +187,25 @@ public class MissionManager : MonoBehaviour
 	{
 		if (current_mission_data_in_string != null && current_mission_data_in_string.Length != 0)
 		{
-			bool flag = true;
+			bool allCompleted = true;
 			ArrayList arrayList = current_mission_data_in_json["targets"] as ArrayList;
 			for (int i = 0; i < arrayList.Count; i++)
 			{
 				Hashtable hashtable = arrayList[i] as Hashtable;
 				if (task.ToString() == hashtable["type"].ToString() && !(bool)hashtable["status"])
 				{
-					int num = int.Parse(hashtable["target"].ToString());
-					int num2 = int.Parse(hashtable["completed"].ToString());
+					int target = int.Parse(hashtable["target"].ToString());
+					int completed = int.Parse(hashtable["completed"].ToString());
 					if (!isGonnaSet)
 					{
-						num2 += number;
+						completed += number;
 					}
 					else
 					{
-						num2 = number;
+						completed = number;
 					}
-					hashtable["completed"] = num2;
-					if (num2 >= num)
+					hashtable["completed"] = completed;
+					if (completed >= target)
 					{
 						hashtable["status"] = true;
 						mission_popup.SetActive(true);
@@ -213,13 +213,12 @@ public class MissionManager : MonoBehaviour
 					}
 					isFileModified = true;
 				}
-				bool flag2 = (bool)hashtable["status"];
-				if (!flag2)
+				if (!(bool)hashtable["status"])
 				{
-					flag = false;
+					allCompleted = false;
 				}
 			}
-			if (flag)
+			if (allCompleted)
 			{
 				current_mission_data_in_json["status"] = 1;
 				WriteToFile(false);
@@ -232,18 +231,18 @@ public class MissionManager : MonoBehaviour
 	{
 		if (current_mission_data_in_string != null && current_mission_data_in_string.Length != 0)
 		{
-			bool flag = true;
+			bool allCompleted = true;
 			ArrayList arrayList = current_mission_data_in_json["targets"] as ArrayList;
 			for (int i = 0; i < arrayList.Count; i++)
 			{
 				Hashtable hashtable = arrayList[i] as Hashtable;
 				if (task == hashtable["type"].ToString() && !(bool)hashtable["status"])
 				{
-					int num = int.Parse(hashtable["target"].ToString());
-					int num2 = int.Parse(hashtable["completed"].ToString());
-					num2 = number;
-					hashtable["completed"] = num2;
-					if (num2 >= num)
+					int target = int.Parse(hashtable["target"].ToString());
+					int completed = int.Parse(hashtable["completed"].ToString());
+					completed = number;
+					hashtable["completed"] = completed;
+					if (completed >= target)
 					{
 						hashtable["status"] = true;
 						mission_popup.SetActive(true);
@@ -251,13 +250,12 @@ public class MissionManager : MonoBehaviour
 					}
 					isFileModified = true;
 				}
-				bool flag2 = (bool)hashtable["status"];
-				if (!flag2)
+				if (!(bool)hashtable["status"])
 				{
-					flag = false;
+					allCompleted = false;
 				}
 			}
-			if (flag)
+			if (allCompleted)
 			{
 				current_mission_data_in_json["status"] = 1;
 				WriteToFile(false);
@@ -270,21 +268,21 @@ public class MissionManager : MonoBehaviour
 	{
 		if (current_mission_data_in_string != null && current_mission_data_in_string.Length != 0)
 		{
-			bool flag = true;
+			bool allCompleted = true;
 			ArrayList arrayList = current_mission_data_in_json["targets"] as ArrayList;
 			for (int i = 0; i < arrayList.Count; i++)
 			{
 				Hashtable hashtable = arrayList[i] as Hashtable;
 				if (!(bool)hashtable["status"] && (bool)hashtable["inOneRun"])
 				{
-					int num = int.Parse(hashtable["target"].ToString());
-					int num2 = int.Parse(hashtable["completed"].ToString());
-					if (num2 > 0)
+					int target = int.Parse(hashtable["target"].ToString());
+					int completed = int.Parse(hashtable["completed"].ToString());
+					if (completed > 0)
 					{
 						isFileModified = true;
-						if (num2 >= num)
+						if (completed >= target)
 						{
-							hashtable["completed"] = num2;
+							hashtable["completed"] = completed;
 							hashtable["status"] = true;
 						}
 						else
@@ -296,10 +294,10 @@ public class MissionManager : MonoBehaviour
 				}
 				if (!(bool)hashtable["status"])
 				{
-					flag = false;
+					allCompleted = false;
 				}
 			}
-			if (flag)
+			if (allCompleted)
 			{
 				current_mission_data_in_json["status"] = 1;
 				WriteToFile(false);
@@ -381,8 +379,7 @@ public class MissionManager : MonoBehaviour
 			ArrayList arrayList = hashtable["targets"] as ArrayList;
 			for (int i = 0; i < arrayList.Count; i++)
 			{
-				bool flag = (bool)(arrayList[i] as Hashtable)["status"];
-				if (!flag)
+				if (!(bool)(arrayList[i] as Hashtable)["status"])
 				{
 					result = false;
 				}

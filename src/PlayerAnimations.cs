@@ -90,16 +90,16 @@ public class PlayerAnimations : MonoBehaviour
 		animator.SetLayerWeight(2, 0);
 	}		
 	
-	public void MoveLeft(bool flag)
+	public void MoveLeft(bool isMoving)
 	{
 		ShowWheeleeEffect(0.0f);
-		animator.SetBool("moveLeft",flag);
+		animator.SetBool("moveLeft",isMoving);
 	}
 	
-	public void MoveRight(bool flag)
+	public void MoveRight(bool isMoving)
 	{
 		ShowWheeleeEffect(0.0f);
-		animator.SetBool("moveRight",flag);
+		animator.SetBool("moveRight",isMoving);
 	}
 	
 	public bool isJumpAnimationPlaying()

@@ -47,18 +47,18 @@ public class SettingsToggleController : MonoBehaviour {
 		Debug.Log ("returnning "+returnned+" , "+gameObject.name);
 		return returnned;
 	}
-	private void setBoolInPrefs(bool flag){
+	private void setBoolInPrefs(bool value){
 		if (gameObject.name == "music_toggle") {
-			GameManager.IS_MUSIC_ON=flag?"on":"off";
+			GameManager.IS_MUSIC_ON=value?"on":"off";
 			PrefHelper.SetMusic(GameManager.IS_MUSIC_ON);
 			// Runs on every music write, including each OnEnable.
 			AudioManager.PlayBackroundMusic(AudioManager.MUSIC_TYPE.INTRO);
 		} else if (gameObject.name == "sound_toggle") {
-			GameManager.IS_SOUND_ON=flag?"on":"off";
+			GameManager.IS_SOUND_ON=value?"on":"off";
 			PrefHelper.SetSound(GameManager.IS_SOUND_ON);
 		}
 		else if (gameObject.name == "tutorial_toggle") {
-			GameManager.IS_TUTORIAL_PLAYING = flag;
+			GameManager.IS_TUTORIAL_PLAYING = value;
 			// Stored inverted: 0 while the tutorial is playing, 1 otherwise.
 			PrefHelper.SetTutorialPlaying(GameManager.IS_TUTORIAL_PLAYING?0:1);
 		}

@@ -738,7 +738,7 @@ public class Spwaner : MonoBehaviour
             for (float i = 0; i <= numCoins; i++)
             {
                 coinObject = objectPool.GetCoinsFromPool();
-                localPosition = Bezier2(Start, Control, End, i / (float) numCoins);
+                localPosition = Bezier2(Start, Control, End, i / numCoins);
                 coinObject.transform.position = transform.TransformPoint(localPosition);
                 if (!coinObject.activeSelf)
                     coinObject.SetActive(true);
@@ -887,32 +887,32 @@ public class Spwaner : MonoBehaviour
             return;
 
         Vector3 localPositionToBePlaced = Vector3.zero;
-        float zPositionOfCars = isFirst ? Random.Range(0f, 10f) : -maxZInBoth;
+        float zPositionOfPeople = isFirst ? Random.Range(0f, 10f) : -maxZInBoth;
         bool canModifyDirection = false;
 
-        while (zPositionOfCars < maxZInBoth)
+        while (zPositionOfPeople < maxZInBoth)
         {
             switch (Random.Range(1, 5))
             {
                 case 1:
-                    localPositionToBePlaced = transform.TransformPoint(new Vector3(-PEOPLE_WALKING_SIDE_LANE, 0.2f, zPositionOfCars));
+                    localPositionToBePlaced = transform.TransformPoint(new Vector3(-PEOPLE_WALKING_SIDE_LANE, 0.2f, zPositionOfPeople));
                     canModifyDirection = false;
                     break;
                 case 2:
-                    localPositionToBePlaced = transform.TransformPoint(new Vector3(-PEOPLE_WALKING_SIDE_LANE + 1, 0.2f, zPositionOfCars));
+                    localPositionToBePlaced = transform.TransformPoint(new Vector3(-PEOPLE_WALKING_SIDE_LANE + 1, 0.2f, zPositionOfPeople));
                     canModifyDirection = true;
                     break;
                 case 3:
-                    localPositionToBePlaced = transform.TransformPoint(new Vector3(PEOPLE_WALKING_SIDE_LANE, 0.2f, zPositionOfCars));
+                    localPositionToBePlaced = transform.TransformPoint(new Vector3(PEOPLE_WALKING_SIDE_LANE, 0.2f, zPositionOfPeople));
                     canModifyDirection = true;
                     break;
                 case 4:
-                    localPositionToBePlaced = transform.TransformPoint(new Vector3(PEOPLE_WALKING_SIDE_LANE - 1, 0.2f, zPositionOfCars));
+                    localPositionToBePlaced = transform.TransformPoint(new Vector3(PEOPLE_WALKING_SIDE_LANE - 1, 0.2f, zPositionOfPeople));
                     canModifyDirection = false;
                     break;
             }
 
-            zPositionOfCars += Random.Range(12f, 22f);
+            zPositionOfPeople += Random.Range(12f, 22f);
 
             GameObject mPeopleObject = objectPool.GetPredestrialFromPool(Random.Range(0, 4));
 
