@@ -24,7 +24,7 @@ public class NotificationTimer : MonoBehaviour
 
 	private void Awake()
 	{
-		ConvertFloatToLong();
+		ConvertToSeconds();
 		SetNotifictionMsg();
 
 		if(_instance == null)
@@ -48,13 +48,12 @@ public class NotificationTimer : MonoBehaviour
 		notificationMessage = "Hurry, only few days left ! 20 percent Off on all coin value items";
 	}
 
-	private void ConvertFloatToLong()
+	private void ConvertToSeconds()
 	{
 		timings = new int[hour.Length];
 		for (int i = 0; i < hour.Length; i++)
 		{
-			int cal = (hour[i] * 60 * 60) + (min[i] * 60);
-			timings[i] = cal;
+			timings[i] = (hour[i] * 60 * 60) + (min[i] * 60);
 		}
 		
 		for (int i = 0; i < timings.Length; i++)
