@@ -60,14 +60,7 @@ public class CrossingSpwaner : MonoBehaviour {
 				tempGameObject.SetActive (true);
 			}
 
-			Rigidbody tempRigidBody = tempGameObject.GetComponent<Rigidbody> ();
-			if (tempRigidBody != null) {
-				Vector3 tempVelocity = tempRigidBody.velocity;
-				tempVelocity.x = 0;
-				tempVelocity.z = 0;
-				tempVelocity.y = 0;
-				tempRigidBody.velocity = tempVelocity;
-			}
+			ZeroVelocity (tempGameObject);
 		}
 
 		// Middle lane: z stays 0 from startVector.
@@ -87,15 +80,7 @@ public class CrossingSpwaner : MonoBehaviour {
 			}
 
 
-			// Zeroes any velocity the pooled car still has from earlier use.
-			Rigidbody tempRigidBody = tempGameObject.GetComponent<Rigidbody> ();
-			if (tempRigidBody != null) {
-				Vector3 tempVelocity = tempRigidBody.velocity;
-				tempVelocity.x = 0;
-				tempVelocity.z = 0;
-				tempVelocity.y = 0;
-				tempRigidBody.velocity = tempVelocity;
-			}
+			ZeroVelocity (tempGameObject);
 		}
 
 		if ((r & 4) > 0) {
@@ -114,14 +99,7 @@ public class CrossingSpwaner : MonoBehaviour {
 				tempGameObject.SetActive (true);
 			}
 
-			Rigidbody tempRigidBody = tempGameObject.GetComponent<Rigidbody> ();
-			if (tempRigidBody != null) {
-				Vector3 tempVelocity = tempRigidBody.velocity;
-				tempVelocity.x = 0;
-				tempVelocity.z = 0;
-				tempVelocity.y = 0;
-				tempRigidBody.velocity = tempVelocity;
-			}
+			ZeroVelocity (tempGameObject);
 		}
 
 
@@ -145,6 +123,18 @@ public class CrossingSpwaner : MonoBehaviour {
 				signalPosts [i].transform.localPosition = setV3;
 				signalPosts [i].transform.localScale = new Vector3 (1, 1, -1);
 			}
+		}
+	}
+
+	// Zeroes any velocity the pooled car still has from earlier use.
+	void ZeroVelocity (GameObject tempGameObject){
+		Rigidbody tempRigidBody = tempGameObject.GetComponent<Rigidbody> ();
+		if (tempRigidBody != null) {
+			Vector3 tempVelocity = tempRigidBody.velocity;
+			tempVelocity.x = 0;
+			tempVelocity.z = 0;
+			tempVelocity.y = 0;
+			tempRigidBody.velocity = tempVelocity;
 		}
 	}
 
