@@ -1,6 +1,8 @@
 // Stand-in for the Facebook SDK (sign-in, scores API) and its sample helper Util: Init calls back at
 // once, Login signs in one local account, and API keeps the app's score table in memory
 // (POST /me/scores stores the player's score, GET /app/scores lists the table); other queries fail.
+// API answers on the engine's next frame, as the SDK answers once a Graph request is done.
+using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
@@ -33,6 +35,10 @@ public static class FB
 	// user id -> score, and user id -> name, for every player who signed in during this run.
 	static readonly Dictionary<string, int> scores = new Dictionary<string, int>();
 	static readonly Dictionary<string, string> names = new Dictionary<string, string>();
+
+	// Kept across scenes to run the answers of API requests.
+	class Requests : MonoBehaviour { }
+	static Requests requests;
 
 	public static bool IsLoggedIn { get; private set; }
 	public static string UserId { get; private set; }
@@ -75,8 +81,20 @@ public static class FB
 			result = new FBResult(ScoreTable());
 		else
 			result = new FBResult("", "unsupported request: " + method + " " + query);
-		if (callback != null)
-			callback(result);
+		if (callback == null)
+			return;
+		if (!requests)
+		{
+			requests = new GameObject("FB requests", typeof(Requests)).GetComponent<Requests>();
+			Object.DontDestroyOnLoad(requests);
+		}
+		requests.StartCoroutine(Answer(callback, result));
+	}
+
+	static IEnumerator Answer(FacebookDelegate callback, FBResult result)
+	{
+		yield return null;
+		callback(result);
 	}
 
 	static FBResult PostScore(string query, Dictionary<string, string> formData)

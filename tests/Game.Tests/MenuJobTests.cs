@@ -223,6 +223,12 @@ public class MenuJobTests
 		string board = Play.Do(Connect + "\ntap leaderboard\nwait 1\nshow");
 		Assert.Contains("leaderboard_title: FACEBOOK FRIENDS", board);
 		Assert.Matches("(?m)^rank_\\d+: \\d+\\. " + score + "  local player$", board);
+
+		Play.StartReturning();   // a device whose stored best beats its score on the server
+		PrefHelper.SetScore(score + 100);
+		board = Play.Do(Connect + "\ntap leaderboard\nwait 1\nshow");
+		Assert.Contains("rank_1: 1. " + (score + 100) + "  local player  <- YOU", board);
+		Assert.Single(Regex.Matches(board, "<- YOU"));
 	}
 
 	[Fact]
